@@ -1,0 +1,156 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.Widget;
+using Android.OS;
+using Android.Views;
+using Android.Graphics;
+using BrisaTec.MyFragment;
+using BrisaTec.Library;
+
+using Android.Runtime;
+namespace BrisaTec.MyActivity
+{
+    [Activity(Label = "小米图标主题", ScreenOrientation = ScreenOrientation.Portrait)]
+    public class MtzDesktopIcon : Activity
+    {
+        private MtzDesktopAppSys Fragment0;
+        private DesktopAppUser Fragment1;
+        private DesktopIconSys Fragment2;
+
+        private View tabPage0;
+        private View tabPage1;
+        private View tabPage2;
+        private TextView tabText0;
+        private TextView tabText1;
+        private TextView tabText2;
+        private FragmentManager fragmentManager;
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            SetContentView(Resource.Layout.layout_theme);
+            initViews();
+            fragmentManager = FragmentManager;
+            setTabSelection(0);
+        }
+
+        private void initViews()
+        {
+            tabPage1 = FindViewById(Resource.Id.tabPage1);
+            tabPage1.Click += onButtonClick;
+            tabPage0 = FindViewById(Resource.Id.tabPage0);
+            tabPage0.Click += onButtonClick;
+            tabPage2 = FindViewById(Resource.Id.tabPage2);
+            tabPage2.Click += onButtonClick;
+
+            tabText0 = (TextView)FindViewById(Resource.Id.tabText0);
+            tabText0.Text = "系统应用";
+            tabText1 = (TextView)FindViewById(Resource.Id.tabText1);
+            tabText1.Text = "用户应用";
+            tabText2 = (TextView)FindViewById(Resource.Id.tabText2);
+            tabText2.Text = "其它图标";
+        }
+
+        public void onButtonClick(object sender, EventArgs e)
+        {
+            View layout = (View)sender;
+            switch (layout.Id)
+            {
+                case Resource.Id.tabPage1:
+                    setTabSelection(0);
+                    break;
+                case Resource.Id.tabPage0:
+                    setTabSelection(1);
+                    break;
+                case Resource.Id.tabPage2:
+                    setTabSelection(2);
+                    break;
+            }
+            return;
+        }
+
+        private void setTabSelection(int index)
+        {
+            clearSelection();
+            FragmentTransaction transaction = fragmentManager.BeginTransaction();
+            hideFragments(transaction);
+            switch (index)
+            {
+                case 0:
+                    tabText0.SetTextColor(Color.White);
+                    if (Fragment0 == null)
+                    {
+                        Fragment0 = new MtzDesktopAppSys();
+                        transaction.Add(Resource.Id.desktopContent, Fragment0);
+                    }
+                    else
+                    {
+                        transaction.Show(Fragment0);
+                    }
+                    break;
+                case 1:
+                    tabText1.SetTextColor(Color.White);
+                    if (Fragment1 == null)
+                    {
+                        Fragment1 = new DesktopAppUser();
+
+                        Bundle bundle = new Bundle();
+                        bundle.PutString("iconPath", "/alleTix/MtzTheme/icons/res/drawable-xxhdpi");
+                        bundle.PutString("xmlPath", "/data/data/net.alletix.BrisaTec/files/AppUser.xml");
+                        Fragment1.Arguments = bundle;
+
+                        transaction.Add(Resource.Id.desktopContent, Fragment1);
+                    }
+                    else
+                    {
+                        transaction.Show(Fragment1);
+                    }
+                    break;
+                case 2:
+                    tabText2.SetTextColor(Color.White);
+                    if (Fragment2 == null)
+                    {
+                        Fragment2 = new DesktopIconSys();
+
+                        Bundle bundle = new Bundle();
+                        bundle.PutString("iconPath", "/alleTix/MtzTheme/icons/res/drawable-xxhdpi");
+                        bundle.PutString("xmlPath", "Xiaomi/AppSys.xml");
+                        Fragment2.Arguments = bundle;
+
+                        transaction.Add(Resource.Id.desktopContent, Fragment2);
+                    }
+                    else
+                    {
+                        transaction.Show(Fragment2);
+                    }
+                    break;
+            }
+            transaction.Commit();
+        }
+
+        private void clearSelection()
+        {
+            tabText0.SetTextColor(Color.ParseColor("#82858b"));
+            tabText1.SetTextColor(Color.ParseColor("#82858b"));
+            tabText2.SetTextColor(Color.ParseColor("#82858b"));
+        }
+
+        private void hideFragments(FragmentTransaction transaction)
+        {
+            if (Fragment0 != null)
+            {
+                transaction.Hide(Fragment0);
+            }
+            if (Fragment1 != null)
+            {
+                transaction.Hide(Fragment1);
+            }
+            if (Fragment2 != null)
+            {
+                transaction.Hide(Fragment2);
+            }
+        }
+    }
+}

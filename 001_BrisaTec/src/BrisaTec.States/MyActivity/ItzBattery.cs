@@ -1,0 +1,116 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.Graphics;
+using Android.Util;
+using Android.Provider;
+using BrisaTec.Library;
+using BrisaTec.MyFragment;
+
+namespace BrisaTec.MyActivity
+{
+    [Activity(Label = "VIVO电量图标")]
+    public class ItzBattery : Activity
+    {
+        private View tabPage0;
+        private View tabPage1;
+        private TextView tabText0;
+        private TextView tabText1;
+        private FragmentManager fragmentManager;
+        private ItzSystemUIBatteryNormal Fragment0;
+        private ItzSystemUIBatteryCharge Fragment1;
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            SetContentView(Resource.Layout.MainCover);
+
+            initViews();
+            fragmentManager = FragmentManager;
+            setTabSelection(0);
+        }
+
+        private void initViews()
+        {
+            tabPage0 = FindViewById(Resource.Id.pager);
+            tabPage0.Click += onButtonClick;
+            tabPage1 = FindViewById(Resource.Id.address);
+            tabPage1.Click += onButtonClick;
+
+            tabText0 = (TextView)FindViewById(Resource.Id.tab_text0);
+            tabText0.Text = "待机电量图标";
+            tabText1 = (TextView)FindViewById(Resource.Id.tab_text1);
+            tabText1.Text = "充电电量图标";
+        }
+
+        private void onButtonClick(object sender, System.EventArgs e)
+        {
+            switch (((View)sender).Id)
+            {
+                case Resource.Id.pager:
+                    setTabSelection(0);
+                    break;
+                case Resource.Id.address:
+                    setTabSelection(1);
+                    break;
+            }
+        }
+
+        private void setTabSelection(int index)
+        {
+            clearSelection();
+            FragmentTransaction Transaction = fragmentManager.BeginTransaction();
+            hideFragments(Transaction);
+            switch (index)
+            {
+                case 0:
+                    tabText0.SetTextColor(Color.White);
+                    if (Fragment0 == null)
+                    {
+                        Fragment0 = new ItzSystemUIBatteryNormal();
+                        Transaction.Add(Resource.Id.content, Fragment0);
+                    }
+                    else
+                    {
+                        Transaction.Show(Fragment0);
+                    }
+                    break;
+                case 1:
+                    tabText1.SetTextColor(Color.White);
+                    if (Fragment1 == null)
+                    {
+                        Fragment1 = new ItzSystemUIBatteryCharge();
+                        Transaction.Add(Resource.Id.content, Fragment1);
+                    }
+                    else
+                    {
+                        Transaction.Show(Fragment1);
+                    }
+                    break;
+            }
+            Transaction.Commit();
+        }
+
+        private void clearSelection()
+        {
+            tabText0.SetTextColor(Color.ParseColor("#82858b"));
+            tabText1.SetTextColor(Color.ParseColor("#82858b"));
+        }
+
+        private void hideFragments(FragmentTransaction transaction)
+        {
+            if (Fragment0 != null)
+            {
+                transaction.Hide(Fragment0);
+            }
+            if (Fragment1 != null)
+            {
+                transaction.Hide(Fragment1);
+            }
+        }
+    }
+}

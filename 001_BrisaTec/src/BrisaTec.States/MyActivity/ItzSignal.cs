@@ -1,0 +1,151 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.Graphics;
+using Android.Util;
+using Android.Provider;
+using BrisaTec.Library;
+using BrisaTec.MyFragment;
+
+namespace BrisaTec.MyActivity
+{
+    [Activity(Label = "VIVO WiFi/信号图标")]
+    public class ItzSignal : Activity
+    {
+        private View tabPage0;
+        private View tabPage1;
+        private View tabPage2;
+        private TextView tabText0;
+        private TextView tabText1;
+        private TextView tabText2;
+        private FragmentManager fragmentManager;
+        private ItzSystemUIWifi Fragment0;
+        private ItzSystemUISignalLarge Fragment1;
+        private ItzSystemUISignalSmall Fragment2;
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            SetContentView(Resource.Layout.MainFragment);
+
+            initViews();
+            fragmentManager = FragmentManager;
+            setTabSelection(0);
+        }
+
+        private void initViews()
+        {
+            tabPage0 = FindViewById(Resource.Id.pager);
+            tabPage0.Click += onButtonClick;
+            tabPage1 = FindViewById(Resource.Id.address);
+            tabPage1.Click += onButtonClick;
+            tabPage2 = FindViewById(Resource.Id.person);
+            tabPage2.Click += onButtonClick;
+
+            tabText0 = (TextView)FindViewById(Resource.Id.tab_text0);
+            tabText0.Text = "WiFi图标";
+            tabText1 = (TextView)FindViewById(Resource.Id.tab_text1);
+            tabText1.Text = "大信号图标";
+            tabText2 = (TextView)FindViewById(Resource.Id.tab_text2);
+            tabText2.Text = "小信号图标";
+        }
+
+        private void onButtonClick(object sender, System.EventArgs e)
+        {
+            switch (((View)sender).Id)
+            {
+                case Resource.Id.pager:
+                    setTabSelection(0);
+                    break;
+                case Resource.Id.address:
+                    setTabSelection(1);
+                    break;
+                case Resource.Id.person:
+                    setTabSelection(2);
+                    break;
+            }
+        }
+
+        private void setTabSelection(int index)
+        {
+            clearSelection();
+            FragmentTransaction transaction = fragmentManager.BeginTransaction();
+            hideFragments(transaction);
+            switch (index)
+            {
+                case 0:
+                    tabText0.SetTextColor(Color.White);
+                    if (Fragment0 == null)
+                    {
+                        Fragment0 = new ItzSystemUIWifi();
+                        transaction.Add(Resource.Id.content, Fragment0);
+                    }
+                    else
+                    {
+                        transaction.Show(Fragment0);
+                    }
+                    break;
+                case 1:
+                    tabText1.SetTextColor(Color.White);
+                    if (Fragment1 == null)
+                    {
+                        Fragment1 = new ItzSystemUISignalLarge();
+                        transaction.Add(Resource.Id.content, Fragment1);
+                    }
+                    else
+                    {
+                        transaction.Show(Fragment1);
+                    }
+                    break;
+                case 2:
+                    tabText2.SetTextColor(Color.White);
+                    if (Fragment2 == null)
+                    {
+                        Fragment2 = new ItzSystemUISignalSmall();
+                        transaction.Add(Resource.Id.content, Fragment2);
+                    }
+                    else
+                    {
+                        transaction.Show(Fragment2);
+                    }
+                    break;
+            }
+            transaction.Commit();
+        }
+
+        /// <summary>
+        /// 清除掉所有的选中状态。
+        /// </summary>
+        private void clearSelection()
+        {
+            tabText0.SetTextColor(Color.ParseColor("#82858b"));
+            tabText1.SetTextColor(Color.ParseColor("#82858b"));
+            tabText2.SetTextColor(Color.ParseColor("#82858b"));
+        }
+
+
+        /// <summary>
+        /// 将所有的Fragment都置为隐藏状态。
+        /// </summary>
+        /// <param name="transaction">用于对Fragment执行操作的事务</param>
+        private void hideFragments(FragmentTransaction transaction)
+        {
+            if (Fragment0 != null)
+            {
+                transaction.Hide(Fragment0);
+            }
+            if (Fragment1 != null)
+            {
+                transaction.Hide(Fragment1);
+            }
+            if (Fragment2 != null)
+            {
+                transaction.Hide(Fragment2);
+            }
+        }
+    }
+}

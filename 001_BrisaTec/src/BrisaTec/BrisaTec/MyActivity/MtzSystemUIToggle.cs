@@ -1,0 +1,169 @@
+using System;
+
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Widget;
+using Android.Views;
+using Android.Graphics;
+
+using BrisaTec.MyFragment;
+
+namespace BrisaTec.MyActivity
+{
+    [Activity(Label = "小米开关图标", ScreenOrientation = ScreenOrientation.Portrait)]         
+	public class MtzSystemUIToggle : Activity
+    {
+
+        private View tabPage0;
+        private View tabPage1;
+        private View tabPage2;
+        private TextView tabText0;
+        private TextView tabText1;
+        private TextView tabText2;
+       
+        private ToggleMainOn Fragment0;
+        private ToggleMainOff Fragment1;
+        private ToggleOther Fragment2;
+        private FragmentManager fragmentManager;
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+           
+            SetContentView(Resource.Layout.tabs);
+
+            initViews();
+
+            fragmentManager = FragmentManager;
+
+            setTabSelection(0);
+        }
+
+        private void initViews()
+        {
+            tabPage1 = FindViewById(Resource.Id.tab_page1);
+			tabPage1.Click += onButtonClick;            
+            tabPage0 = FindViewById(Resource.Id.tab_page0);
+			tabPage0.Click += onButtonClick;            
+            tabPage2 = FindViewById(Resource.Id.tab_page2);
+			tabPage2.Click += onButtonClick;            
+
+            tabText0 = (TextView)FindViewById(Resource.Id.tab_page0_text);
+		    tabText0.Text = "开启状态";
+
+            tabText1 = (TextView)FindViewById(Resource.Id.tab_page1_text);
+            tabText1.Text = "关闭状态";
+
+            tabText2 = (TextView)FindViewById(Resource.Id.tab_page2_text);
+            tabText2.Text = "其它图标";
+        }
+ 
+        public void onButtonClick(object sender, EventArgs e)
+        {
+        	switch (((View)sender).Id)
+			{
+				case Resource.Id.tab_page0:
+					setTabSelection(0);
+					break;
+				case Resource.Id.tab_page1:
+					setTabSelection(1);
+					break;
+				case Resource.Id.tab_page2:
+					setTabSelection(2);
+					break;
+				default:
+					break;
+			}
+        }
+
+        private void setTabSelection(int index)
+        {
+            clearSelection();
+
+			FragmentTransaction transaction = fragmentManager.BeginTransaction();
+			hideFragments(transaction);
+			switch (index)
+			{
+				case 0:
+					tabText0.SetTextColor(Color.White);
+			        if (Fragment0 == null)
+			        {
+			            Fragment0 = new ToggleMainOn();
+
+			            Bundle args = new Bundle();
+			            args.PutString("iconPath", "/iMeihua/MtzSystemUI/com.android.systemui/res/drawable-xxhdpi");
+                        args.PutString("xmlPath", "Xiaomi/Toggle.xml");
+			            Fragment0.Arguments = args;
+
+			            transaction.Add(Resource.Id.content, Fragment0);
+			        }
+			        else
+			        {
+			            transaction.Show(Fragment0);
+			        }
+					break;
+
+				case 1:
+					tabText1.SetTextColor(Color.White);
+					if (Fragment1 == null)
+					{
+					    Fragment1 = new ToggleMainOff();
+			            Bundle args = new Bundle();
+			            args.PutString("iconPath", "/iMeihua/MtzSystemUI/com.android.systemui/res/drawable-xxhdpi");
+			            args.PutString("xmlPath", "Xiaomi/Toggle.xml");
+			            Fragment1.Arguments = args;
+			            transaction.Add(Resource.Id.content, Fragment1);
+					}
+					else
+					{
+					    transaction.Show(Fragment1);
+					}
+					break;
+
+				case 2:
+					tabText2.SetTextColor(Color.White);
+					if (Fragment2 == null)
+					{
+					    Fragment2 = new ToggleOther();
+			            Bundle args = new Bundle();
+			            args.PutString("iconPath", "/iMeihua/MtzSystemUI/com.android.systemui/res/drawable-xxhdpi");
+			            args.PutString("xmlPath", "Xiaomi/Toggle.xml");
+			            Fragment2.Arguments = args;
+                        transaction.Add(Resource.Id.content, Fragment2);
+					}
+					else
+					{
+					   transaction.Show(Fragment2);
+					}
+					break;
+			}
+
+			transaction.Commit();
+        }
+
+		private void clearSelection()
+		{
+			tabText0.SetTextColor(Color.ParseColor("#82858b"));
+			tabText1.SetTextColor(Color.ParseColor("#82858b"));
+			tabText2.SetTextColor(Color.ParseColor("#82858b"));
+		}
+
+		private void hideFragments(FragmentTransaction transaction)
+		{
+			if (Fragment0 != null)
+			{
+				transaction.Hide(Fragment0);
+			}
+			if (Fragment1 != null)
+			{
+				transaction.Hide(Fragment1);
+			}
+			if (Fragment2 != null)
+			{
+				transaction.Hide(Fragment2);
+			}
+		}
+    }
+}

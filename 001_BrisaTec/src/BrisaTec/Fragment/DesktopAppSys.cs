@@ -1,0 +1,106 @@
+using Android.App;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Content;
+using Android.Widget;
+
+using BrisaTec.Library;
+using System.IO;
+using System.Collections.Generic;
+
+namespace BrisaTec.MyFragment
+{
+	public class DesktopAppSys : Fragment
+	{
+		private string rootPath = Environment.ExternalStorageDirectory.Path;
+		private string iconPath = string.Empty;
+		private string xmlPath = string.Empty;
+		private string targetFile = string.Empty;
+
+		protected CheckBox chkPhotoEdit;
+		protected ImageView imageView;
+
+		public override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+		}
+
+		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+		{
+			if (container == null)
+			{
+				return null;
+			}
+			View appsView = inflater.Inflate(Resource.Layout.desktop_systemapp, container, false);
+
+			if (Arguments.ContainsKey("iconPath"))
+			{
+				iconPath = rootPath + Arguments.GetString("iconPath");
+			}
+			if (Arguments.ContainsKey("xmlPath"))
+			{
+				xmlPath = Arguments.GetString("xmlPath");
+			}
+
+			List < myFileInfo > lstMyFileInfo = myFileInfo.getInfo(this.Activity, xmlPath, iconPath,"AppSys");
+
+
+			GridView gView = appsView.FindViewById<GridView>(Resource.Id.gridView1);
+			gView.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.desktop_systemapp_gridview, lstMyFileInfo, 120, 120);
+			gView.ItemClick += OnGridView_ItemClicked;
+
+			chkPhotoEdit = appsView.FindViewById<CheckBox>(Resource.Id.photoEdit);
+			chkPhotoEdit.Visibility = ViewStates.Gone;
+
+			return appsView;
+		}
+
+		private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
+		{
+			imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
+			var tag = imageView.Tag;
+			targetFile = iconPath + "/" + tag.ToString() + ".png";
+
+			Intent intent = new Intent();
+			intent.SetType("image/*");
+			intent.SetAction(Intent.ActionGetContent);
+			StartActivityForResult(Intent.CreateChooser(intent, "选择图标"), imageView.Id);
+		}
+
+		public override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
+		{
+			switch (resultCode)
+			{
+				case Result.Ok:
+					// The user picked a image.
+					break;
+
+				case Result.Canceled:
+					// The user did not pick a image.
+					return;
+
+				default:
+					throw new System.ArgumentOutOfRangeException(nameof(resultCode));
+			}
+
+			var srcFile = data.Data;
+			var filePath = ImagePathHelper.getPath(this.Activity, srcFile);
+			if (string.IsNullOrEmpty(filePath) || !System.IO.File.Exists(filePath))
+			{
+				Toast.MakeText(this.Activity, "此图片异常，请选其它图片", ToastLength.Short).Show();
+				return;
+			}
+			FileHelper.Copy_File(filePath, targetFile);
+			reloadImage(targetFile);
+		}
+
+		//异步加载图片，图片多时，不会卡,重要
+		async void reloadImage(string filePath)
+		{
+			var result = await ImageReadHelper.LoadBitmap(filePath, 120, 120);
+			imageView.SetImageBitmap(result);
+		}
+	}//class
+}

@@ -1,0 +1,155 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using BrisaTec.Library;
+
+using Android.App;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.Graphics;
+using Android.Content;
+
+namespace BrisaTec.MyFragment
+{
+	/// <summary>
+	/// Itz系统界面电池界面（充电界面）
+	/// </summary>
+	public class ItzSystemUIBatteryCharge : Android.App.Fragment
+	{
+		protected string rootPath = Android.OS.Environment.ExternalStorageDirectory.Path;
+
+		protected string iconPath = string.Empty;
+		protected string targetFile = string.Empty;
+
+		protected CheckBox chkPhotoEdit;
+		protected CheckBox chkPhotoSame;
+
+		protected ImageView imageView;
+		protected View batteryLayout;
+		protected GridView gvIcon;
+
+		#region 方法重载
+		public override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate (savedInstanceState);
+		}
+
+		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+		{
+			if (container == null)
+			{
+				return null;
+			}
+
+			//加载界面
+			batteryLayout = inflater.Inflate(Resource.Layout.OppBattery, container, false);
+			gvIcon = batteryLayout.FindViewById<GridView>(Resource.Id.gvIcon);
+			gvIcon.ItemClick += OnGridView_ItemClicked;
+
+			iconPath = rootPath + "/iMeihua/ItzTheme/com.android.systemui";
+			GridView_Init ();
+
+			//隐藏不可用的内容
+			chkPhotoEdit = batteryLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
+			chkPhotoEdit.Visibility = ViewStates.Gone;
+			chkPhotoSame = batteryLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoSame);
+			chkPhotoSame.Visibility = ViewStates.Gone;
+
+			return batteryLayout;
+		}
+
+		/// <summary>
+		/// Fragment的状态改变事件
+		/// </summary>
+		/// <param name="hidden">If set to <c>true</c> hidden.</param>
+		public override void OnHiddenChanged(bool hidden)
+		{
+			base.OnHiddenChanged(hidden);
+
+			//显示界面时
+			if (!hidden)
+			{
+				GridView_Init ();
+			}
+		}
+
+		/// <summary>
+		/// 选取图片的回调方法
+		/// </summary>
+		/// <param name="requestCode">Request code.</param>
+		/// <param name="resultCode">Result code.</param>
+		/// <param name="data">Data.</param>
+		public override void OnActivityResult(int requestCode, [GeneratedEnum] Android.App.Result resultCode, Intent data)
+		{
+			switch (resultCode)
+			{
+			case Result.Ok:
+				{
+					break;
+				}
+			case Result.Canceled:
+				{
+					return;
+					//无操作
+				}
+			default:
+				{
+					throw new ArgumentOutOfRangeException("resultCode");
+				}
+			}
+
+			Android.Net.Uri uri = data.Data;
+			string filePath = ImagePathHelper.getPath(Activity, uri);
+			if (string.IsNullOrEmpty (filePath) || !File.Exists (filePath)) {
+				Toast.MakeText (Activity, "此图片异常，请选其它图片", ToastLength.Short).Show ();
+				return;
+			}
+
+			FileHelper.Copy_File(filePath,targetFile);
+
+			targetFile = targetFile.Replace ("color", "white");
+			FileHelper.Copy_File(filePath,targetFile);
+
+			reloadImage (targetFile);
+		}
+		#endregion
+
+		#region 自定义方法
+		/// <summary>
+		/// 初始化GridView
+		/// </summary>
+		private void GridView_Init()
+		{
+			List<myFileInfo> itemList = myFileInfo.getInfo(Activity,"VIVO/Battery.xml",iconPath,"charge");
+			//初始化适配器
+			gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.MyImageItem, itemList, 60, 40);
+		}
+
+		/// <summary>
+		/// 选择图标
+		/// </summary>
+		/// <param name="sender">Sender.</param>
+		/// <param name="e">E.</param>
+		private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
+		{
+			imageView = e.View.FindViewById<ImageView>(Resource.Id.imageView);
+			//画廊选择图片
+			string imgFilename = imageView.Tag.ToString();
+			targetFile = iconPath + "/" + imgFilename + ".png";
+
+			var imageIntent = new Intent();
+			imageIntent.SetType ("image/*");
+			imageIntent.SetAction (Intent.ActionGetContent);
+			StartActivityForResult (Intent.CreateChooser(imageIntent, "选择图标"), imageView.Id);
+		}
+
+		private async void reloadImage(string filePath)
+		{
+			Bitmap bitmap = await ImageReadHelper.LoadBitmap (filePath, 60, 40);
+			imageView.SetImageBitmap (bitmap);
+		}
+		#endregion
+	}
+}
