@@ -9,12 +9,6 @@ using System.Linq;
 
 namespace BrisaTec
 {
-	public class MultiSelectFile
-	{
-		public string FilePath { get; set; }
-		public bool  IsSelected { get; set; }
-	}
-
 	public class MultiGridViewAdapter : BaseAdapter<MultiSelectFile>
 	{
 		Context mContext = null;
@@ -93,10 +87,10 @@ namespace BrisaTec
 		{
 			ViewHolder viewHolder;
 			if (convertView == null) {
-				convertView = inflater.Inflate (Resource.Layout.mygridview_multiselectitem, null);
+				convertView = inflater.Inflate (Resource.Layout.MultiGridViewItem, null);
 				viewHolder = new ViewHolder ();
 				viewHolder.ImgQueue = convertView.FindViewById<ImageView> (Resource.Id.myGridViewItemImg);
-				viewHolder.ImgQueueSelected = convertView.FindViewById<ImageView> (Resource.Id.myGridViewItem_ImgSelected);
+				viewHolder.ImgQueueSelected = convertView.FindViewById<ImageView> (Resource.Id.imgQueueMultiSelected);
 				viewHolder.ImgQueueSelected.Visibility = ViewStates.Visible;
 				convertView.Tag = viewHolder;
 			}

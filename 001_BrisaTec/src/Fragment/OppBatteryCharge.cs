@@ -44,8 +44,8 @@ namespace BrisaTec.MyFragment
 			}
 
 			//加载界面
-			batteryLayout = inflater.Inflate(Resource.Layout.OppBattery, container, false);
-			gvIcon = batteryLayout.FindViewById<GridView>(Resource.Id.gvIcon);
+			batteryLayout = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
+			gvIcon = batteryLayout.FindViewById<GridView>(Resource.Id.gvImageList);
 			gvIcon.ItemClick += OnGridView_ItemClicked;
 
 			iconPath = rootPath + "/iMeihua/OppTheme/com.android.systemui/res/drawable-xxhdpi";
@@ -120,7 +120,7 @@ namespace BrisaTec.MyFragment
 		{
 			List<myFileInfo> itemList = myFileInfo.getInfo(Activity,"OPPO/Battery.xml",iconPath,"charge");
 			//初始化适配器
-			gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.MyImageItem, itemList, 60, 40);
+			gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.StatusbarGridViewItem, itemList, 60, 40);
 		}
 
 		/// <summary>
@@ -130,7 +130,7 @@ namespace BrisaTec.MyFragment
 		/// <param name="e">E.</param>
 		private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
 		{
-			imageView = e.View.FindViewById<ImageView>(Resource.Id.imageView);
+			imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
 			//画廊选择图片
 			string imgFilename = imageView.Tag.ToString();
 			targetFile = iconPath + "/" + imgFilename + ".png";

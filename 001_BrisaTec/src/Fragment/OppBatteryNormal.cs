@@ -42,13 +42,13 @@ namespace BrisaTec.MyFragment
 			}
 
 			//加载界面
-			View batteryLayout = inflater.Inflate(Resource.Layout.OppBattery, container, false);
+			View batteryLayout = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
 
 			//初始化GridView
 			iconPath = rootPath + "/iMeihua/OppTheme/com.android.systemui/res/drawable-xxhdpi";
 			List<myFileInfo> itemList = myFileInfo.getInfo(Activity,"OPPO/Battery.xml",iconPath,"normal");
-			GridView gvIcon = batteryLayout.FindViewById<GridView>(Resource.Id.gvIcon);
-			gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.MyImageItem, itemList, 60, 40);
+			GridView gvIcon = batteryLayout.FindViewById<GridView>(Resource.Id.gvImageList);
+			gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.StatusbarGridViewItem, itemList, 60, 40);
 
 			//隐藏不可用的内容
 			chkPhotoEdit = batteryLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
@@ -69,7 +69,7 @@ namespace BrisaTec.MyFragment
 		/// <param name="e">E.</param>
 		private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
 		{
-			imageView = e.View.FindViewById<ImageView>(Resource.Id.imageView);
+			imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
 			//画廊选择图片
 			string imgFilename = imageView.Tag.ToString ();
 			targetFile = iconPath + "/" + imgFilename + ".png";

@@ -47,7 +47,7 @@ namespace BrisaTec.MyFragment
 			//加载界面
 			toggleLayout = inflater.Inflate(Resource.Layout.SystemUI, container, false);
 
-			gvIcon = toggleLayout.FindViewById<GridView>(Resource.Id.gvIcon);
+			gvIcon = toggleLayout.FindViewById<GridView>(Resource.Id.gvImageList);
 			gvIcon.ItemClick += OnGridView_ItemClicked;
 
 			if (Arguments.ContainsKey ("iconPath")) {//获取路径
@@ -126,7 +126,7 @@ namespace BrisaTec.MyFragment
 		{
 			List<myFileInfo> itemList = myFileInfo.getInfo(Activity,xmlPath,iconPath,"ToggleMain","StatusOff");
 			//初始化适配器
-			gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.MyImageItem_v, itemList, 96, 96);
+			gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.AppIconGridViewItem, itemList, 96, 96);
 		}
 
 		/// <summary>
@@ -136,7 +136,7 @@ namespace BrisaTec.MyFragment
 		/// <param name="e">E.</param>
 		private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
 		{
-			imageView = e.View.FindViewById<ImageView>(Resource.Id.imageView);
+			imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
 			//画廊选择图片
 			string imgFilename = imageView.Tag.ToString();
 			targetFile = iconPath + "/" + imgFilename + ".png";

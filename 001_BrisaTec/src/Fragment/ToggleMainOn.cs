@@ -54,8 +54,8 @@ namespace BrisaTec.MyFragment
 
 			//初始化GridView
 			List<myFileInfo> itemList = myFileInfo.getInfo(Activity,xmlPath,iconPath,"ToggleMain","StatusOn");
-			GridView gvIcon = toggleLayout.FindViewById<GridView>(Resource.Id.gvIcon);
-			gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.MyImageItem_v, itemList, 96, 96);
+			GridView gvIcon = toggleLayout.FindViewById<GridView>(Resource.Id.gvImageList);
+			gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.AppIconGridViewItem, itemList, 96, 96);
 
 			chkPhotoEdit = toggleLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
 			chkPhotoEdit.Text = "自动处理图标";
@@ -73,7 +73,7 @@ namespace BrisaTec.MyFragment
 		/// <param name="e">E.</param>
 		private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
 		{
-			imageView = e.View.FindViewById<ImageView>(Resource.Id.imageView);
+			imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
 			//画廊选择图片
 			string imgFilename = imageView.Tag.ToString();
 			targetFile = iconPath + "/" + imgFilename + ".png";

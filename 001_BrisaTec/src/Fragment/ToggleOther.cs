@@ -47,7 +47,7 @@ namespace BrisaTec.MyFragment
 			//加载界面
 			toggleLayout = inflater.Inflate(Resource.Layout.SystemUI, container, false);
 
-			gvIcon = toggleLayout.FindViewById<GridView>(Resource.Id.gvIcon);
+			gvIcon = toggleLayout.FindViewById<GridView>(Resource.Id.gvImageList);
 			gvIcon.ItemClick += OnGridView_ItemClicked;
 
 			if (Arguments.ContainsKey ("iconPath")) {//获取路径
@@ -59,7 +59,7 @@ namespace BrisaTec.MyFragment
 
 			//初始化GridView
 			List<myFileInfo> itemList = myFileInfo.getInfo(Activity,xmlPath,iconPath,"ToggleOther");
-			gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.MyImageItem_v, itemList, 96, 96);
+			gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.AppIconGridViewItem, itemList, 96, 96);
 
 			//隐藏不可用的内容
 			chkPhotoEdit = toggleLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
@@ -75,7 +75,7 @@ namespace BrisaTec.MyFragment
 		/// <param name="e">E.</param>
 		private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
 		{
-			imageView = e.View.FindViewById<ImageView>(Resource.Id.imageView);
+			imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
 			//画廊选择图片
 			string imgFilename = imageView.Tag.ToString();
 			targetFile = iconPath + "/" + imgFilename + ".png";

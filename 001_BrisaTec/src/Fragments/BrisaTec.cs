@@ -8,7 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
-using BrisaTecApp;
 using System.Xml;
 using System.Web;
 using System.Timers;
@@ -25,7 +24,6 @@ using BrisaTec.Library;
 using Android.Util;
 using Android.Media;
 using Android.Content.Res;
-using ByteWriter;
 using static Android.Webkit.WebView;
 
 namespace BrisaTec.MyActivity {
@@ -37,7 +35,7 @@ namespace BrisaTec.MyActivity {
 
         protected override void OnCreate(Bundle savedInstanceState) {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.ActivityPickMul);
+            SetContentView(Resource.Layout.ImageGridView);
             AppType = Intent.GetStringExtra("AppType");
             if (AppType == "AppSys") {
                 Title = "系统应用图标";
@@ -50,7 +48,7 @@ namespace BrisaTec.MyActivity {
                 AppCode = 200;
             }
 
-            btnImagePickMul = FindViewById<Button>(Resource.Id.btnImagePickerMultiple);
+            btnImagePickMul = FindViewById<Button>(Resource.Id.btnImagePickMul);
             btnImagePickMul.Text = "选择需改图标的应用";
             btnImagePickMul.Click += OnImagePickClicked;
         }
@@ -118,7 +116,7 @@ namespace BrisaTec.MyActivity {
             if (!File.Exists(xmlPath)) {
                 return;
             }
-            GridView gridGallery = FindViewById<GridView>(Resource.Id.grid_PhotoPickerMulti);
+            GridView gridGallery = FindViewById<GridView>(Resource.Id.gridGallery);
             IconMultiGridViewAdapter adapter = new IconMultiGridViewAdapter(this.ApplicationContext);
             gridGallery.Adapter = adapter;
             adapter.AddAll(AppList);
@@ -168,25 +166,25 @@ namespace BrisaTec.MyActivity {
 
         protected override void OnCreate(Bundle savedInstanceState) {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.IconMultiGridView);
+            SetContentView(Resource.Layout.MultiGridViewSelect);
             Init();
         }
 
         void Init() {
             AppType = Intent.GetStringExtra("AppType");
             handler = new Handler();
-            gridGallery = (GridView)FindViewById(Resource.Id.grid_PhotoPickerMulti);
+            gridGallery = (GridView)FindViewById(Resource.Id.gridGallery);
             gridGallery.FastScrollEnabled = true;
             adapter = new IconMultiGridViewAdapter(ApplicationContext);
             adapter.IsSelect = true;
             gridGallery.Adapter = adapter;
             gridGallery.ItemClick += OnItemClicked;
 
-            btnGalleryOk = (Button)FindViewById(Resource.Id.btnGalleryPickMultiOk);
+            btnGalleryOk = (Button)FindViewById(Resource.Id.btnGalleryOk);
             btnGalleryOk.Click += OnOkClicked;
-            btnClearAll = (Button)FindViewById(Resource.Id.btnGalleryClearAll);
+            btnClearAll = (Button)FindViewById(Resource.Id.btnClearAll);
             btnClearAll.Click += OnClearClicked;
-            btnSelectAll = (Button)FindViewById(Resource.Id.btnGallerySelectAll);
+            btnSelectAll = (Button)FindViewById(Resource.Id.btnSelectAll);
             btnSelectAll.Click += OnSelectClicked;
 
 
@@ -285,29 +283,29 @@ namespace BrisaTec.MyActivity {
         protected override void OnCreate(Bundle savedInstanceState) {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.OppTheme);
-            oppPath = rootPath + "/alleTix/OppTheme";
+            oppPath = rootPath + "/iMeihua/OppTheme";
 
 
-            btnThemeInput = FindViewById<Button>(Resource.Id.btn_oppInput);
+            btnThemeInput = FindViewById<Button>(Resource.Id.btnThemeInput);
             btnThemeInput.Click += onSelectFileClick;
-            btnIconInput = FindViewById<Button>(Resource.Id.btn_oppIcon);
+            btnIconInput = FindViewById<Button>(Resource.Id.btnIconInput);
             btnIconInput.Click += onOtherButtonClick;
-            btnWallpaper = FindViewById<Button>(Resource.Id.btn_oppWallpaper);
+            btnWallpaper = FindViewById<Button>(Resource.Id.btnPicture1);
             btnWallpaper.Click += onSelectImageClick;
-            btnWiFiSignal = FindViewById<Button>(Resource.Id.btn_oppWiFiSignal);
+            btnWiFiSignal = FindViewById<Button>(Resource.Id.btnWiFiSignal);
             btnWiFiSignal.Click += onOtherButtonClick;
-            btnStatusInput = FindViewById<Button>(Resource.Id.btn_oppStatus);
+            btnStatusInput = FindViewById<Button>(Resource.Id.btnStabusInput);
             btnStatusInput.Click += onOtherButtonClick;
-            btnToggleInput = FindViewById<Button>(Resource.Id.btn_oppToggle);
+            btnToggleInput = FindViewById<Button>(Resource.Id.btnToggleInput);
             btnToggleInput.Click += onOtherButtonClick;
-            btnBatteryInput = FindViewById<Button>(Resource.Id.btn_oppBattery);
+            btnBatteryInput = FindViewById<Button>(Resource.Id.btnBatteryInput);
             btnBatteryInput.Click += onOtherButtonClick;
-            btnHelp = FindViewById<Button>(Resource.Id.btn_oppTip);
+            btnHelp = FindViewById<Button>(Resource.Id.btnHelp);
             btnHelp.Click += onOtherButtonClick;
-            btnThemeCreate = FindViewById<Button>(Resource.Id.btn_oppCreate);
+            btnThemeCreate = FindViewById<Button>(Resource.Id.btnThemeCreate);
             btnThemeCreate.Click += onCreateClick;
 
-            tvInfo = FindViewById<TextView>(Resource.Id.tv_oppInfo);
+            tvInfo = FindViewById<TextView>(Resource.Id.tvInfo);
 
         }
 
@@ -360,7 +358,7 @@ namespace BrisaTec.MyActivity {
             string sourceFile = string.Empty;
 
 
-            if (requestCode == Resource.Id.btn_oppInput) {
+            if (requestCode == Resource.Id.btnThemeInput) {
                 sourceFile = data.GetStringExtra("selected_dir");
             }
             else {
@@ -373,11 +371,11 @@ namespace BrisaTec.MyActivity {
             }
 
             switch (requestCode) {
-                case Resource.Id.btn_oppInput: {
+                case Resource.Id.btnThemeInput: {
                         Theme_Unzip(sourceFile);
                         break;
                     }
-                case Resource.Id.btn_oppWallpaper: {
+                case Resource.Id.btnPicture1: {
                         targetFile = oppPath + "/wallpaper/res/drawable-xxhdpi/oppo_default_wallpaper.png";
                         FileHelper.Delete_File(targetFile);
                         targetFile = oppPath + "/wallpaper/res/drawable-xxhdpi/oppo_default_wallpaper.jpg";
@@ -451,12 +449,12 @@ namespace BrisaTec.MyActivity {
             Button btn = (Button)sender;
             string url = string.Empty;
             switch (btn.Id) {
-                case Resource.Id.btn_oppWiFiSignal: StartActivity(typeof(OppSignal)); break;
-                case Resource.Id.btn_oppBattery: StartActivity(typeof(OppBattery)); break;
-                case Resource.Id.btn_oppToggle: StartActivity(typeof(OppToggle)); break;
-                case Resource.Id.btn_oppStatus: StartActivity(typeof(OppStatus)); break;
-                case Resource.Id.btn_oppIcon: StartActivity(typeof(OppDesktop)); break;
-                case Resource.Id.btn_oppTip: {
+                case Resource.Id.btnWiFiSignal: StartActivity(typeof(OppSignal)); break;
+                case Resource.Id.btnBatteryInput: StartActivity(typeof(OppBattery)); break;
+                case Resource.Id.btnToggleInput: StartActivity(typeof(OppToggle)); break;
+                case Resource.Id.btnStabusInput: StartActivity(typeof(OppStatus)); break;
+                case Resource.Id.btnIconInput: StartActivity(typeof(OppDesktop)); break;
+                case Resource.Id.btnHelp: {
                         url = "http://www.alletix.net/android/tutorial/1780.aspx";
                         Utility.OpenUrl(this, url);
                         break;
@@ -508,24 +506,24 @@ namespace BrisaTec.MyActivity {
         protected string iconPath = string.Empty;
         protected override void OnCreate(Bundle savedInstanceState) {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.IconMultiGridView);
+            SetContentView(Resource.Layout.MultiGridViewSelect);
             Init();
         }
 
         void Init() {
             handler = new Handler();
-            gridGallery = (GridView)FindViewById(Resource.Id.grid_PhotoPickerMulti);
+            gridGallery = (GridView)FindViewById(Resource.Id.gridGallery);
             gridGallery.FastScrollEnabled = true;
             iconPath = Intent.GetStringExtra("iconPath");
             adapter = new MultiGridViewAdapter(ApplicationContext);
             gridGallery.Adapter = adapter;
             gridGallery.ItemClick += OnItemClicked;
 
-            btnGalleryOk = (Button)FindViewById(Resource.Id.btnGalleryPickMultiOk);
+            btnGalleryOk = (Button)FindViewById(Resource.Id.btnGalleryOk);
             btnGalleryOk.Click += OnOkClicked;
-            btnClearAll = (Button)FindViewById(Resource.Id.btnGalleryClearAll);
+            btnClearAll = (Button)FindViewById(Resource.Id.btnClearAll);
             btnClearAll.Click += OnClearClicked;
-            btnSelectAll = (Button)FindViewById(Resource.Id.btnGallerySelectAll);
+            btnSelectAll = (Button)FindViewById(Resource.Id.btnSelectAll);
             btnSelectAll.Click += OnSelectClicked;
 
             Task.Run(() => {
@@ -594,9 +592,9 @@ namespace BrisaTec.MyActivity {
         private string iconPath = string.Empty;
         protected override void OnCreate(Bundle savedInstanceState) {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.ActivityPickMul);
+            SetContentView(Resource.Layout.ImageGridView);
 
-            btnImagePickMul = FindViewById<Button>(Resource.Id.btnImagePickerMultiple);
+            btnImagePickMul = FindViewById<Button>(Resource.Id.btnImagePickMul);
             btnImagePickMul.Click += OnPickManyClicked;
         }
 
@@ -614,8 +612,8 @@ namespace BrisaTec.MyActivity {
         }
 
         protected void Init() {
-        iconPath = rootPath + "/alleTix/MtzTheme/icons/res/drawable-xxhdpi";
-            xmlPath = rootPath + "/alleTix/MtzTheme/icons/transform_config.xml";
+        iconPath = rootPath + "/iMeihua/MtzTheme/icons/res/drawable-xxhdpi";
+            xmlPath = rootPath + "/iMeihua/MtzTheme/icons/transform_config.xml";
 
             if (!File.Exists(xmlPath)) return;
 
@@ -637,8 +635,8 @@ namespace BrisaTec.MyActivity {
                 lstFiles.Add(fi);
             }
 
-            GridView gridview = FindViewById<GridView>(Resource.Id.grid_View);
-            gridview.Adapter = new ImageItemAdapter(this, Resource.Layout.GridViewItem, lstFiles, 120, 120);
+            GridView gridview = FindViewById<GridView>(Resource.Id.gridGallery);
+            gridview.Adapter = new ImageItemAdapter(this, Resource.Layout.AppIconGridViewItem, lstFiles, 120, 120);
         }
 
         protected string BlendImage_Read() {

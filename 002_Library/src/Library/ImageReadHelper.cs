@@ -12,7 +12,7 @@ using Android.Widget;
 namespace BrisaTec.Library {
     public class ImageReadHelper {
         //在android中最优的读取大型图片的方式
-        public async static Task<Bitmap> LoadBitmap( string filePath, int dstWidth, int dstHeight, string scalingLogic ) {
+        public async static Task<Bitmap> LoadBitmap( string filePath, int dstWidth, int dstHeight, string scalingLogic = null ) {
             if( !File.Exists( filePath ) )
                 return null;
 

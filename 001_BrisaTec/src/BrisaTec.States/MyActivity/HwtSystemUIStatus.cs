@@ -26,13 +26,13 @@ namespace BrisaTec.MyActivity
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.MainImageItem);
+            SetContentView(Resource.Layout.StatusbarGridView);
 
             //可选文件夹
             iconPath = rootPath + "/iMeihua/HwtSystemUI/com.android.systemui/res/drawable-xxhdpi";
             List<myFileInfo> imageList = myFileInfo.getInfo(this, "Huawei/Statusbar.xml", iconPath, "Statusbar");
-            GridView gridView = FindViewById<GridView>(Resource.Id.gridView);
-            gridView.Adapter = new ImageItemAdapter(this, Resource.Layout.ImageItem,
+            GridView gridView = FindViewById<GridView>(Resource.Id.gvImageList);
+            gridView.Adapter = new ImageItemAdapter(this, Resource.Layout.StatusbarGridViewItem,
                 imageList, 60, 40);
             gridView.ItemClick += OnGridView_ItemClicked;
 
@@ -44,7 +44,7 @@ namespace BrisaTec.MyActivity
 
         private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
         {
-            imageView = e.View.FindViewById<ImageView>(Resource.Id.image);
+            imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
             var imageName = imageView.Tag.ToString();
             targetFile = iconPath + "/" + imageName + ".png";
 

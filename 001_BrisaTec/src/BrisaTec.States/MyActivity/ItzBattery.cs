@@ -27,7 +27,7 @@ namespace BrisaTec.MyActivity
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.MainCover);
+            SetContentView(Resource.Layout.TabPage2);
 
             initViews();
             fragmentManager = FragmentManager;
@@ -36,14 +36,14 @@ namespace BrisaTec.MyActivity
 
         private void initViews()
         {
-            tabPage0 = FindViewById(Resource.Id.pager);
+            tabPage0 = FindViewById(Resource.Id.tabPage0);
             tabPage0.Click += onButtonClick;
-            tabPage1 = FindViewById(Resource.Id.address);
+            tabPage1 = FindViewById(Resource.Id.tabPage1);
             tabPage1.Click += onButtonClick;
 
-            tabText0 = (TextView)FindViewById(Resource.Id.tab_text0);
+            tabText0 = (TextView)FindViewById(Resource.Id.tabText0);
             tabText0.Text = "待机电量图标";
-            tabText1 = (TextView)FindViewById(Resource.Id.tab_text1);
+            tabText1 = (TextView)FindViewById(Resource.Id.tabText1);
             tabText1.Text = "充电电量图标";
         }
 
@@ -51,10 +51,10 @@ namespace BrisaTec.MyActivity
         {
             switch (((View)sender).Id)
             {
-                case Resource.Id.pager:
+                case Resource.Id.tabPage0:
                     setTabSelection(0);
                     break;
-                case Resource.Id.address:
+                case Resource.Id.tabPage1:
                     setTabSelection(1);
                     break;
             }
@@ -72,7 +72,7 @@ namespace BrisaTec.MyActivity
                     if (Fragment0 == null)
                     {
                         Fragment0 = new ItzSystemUIBatteryNormal();
-                        Transaction.Add(Resource.Id.content, Fragment0);
+                        Transaction.Add(Resource.Id.tabContent, Fragment0);
                     }
                     else
                     {
@@ -84,7 +84,7 @@ namespace BrisaTec.MyActivity
                     if (Fragment1 == null)
                     {
                         Fragment1 = new ItzSystemUIBatteryCharge();
-                        Transaction.Add(Resource.Id.content, Fragment1);
+                        Transaction.Add(Resource.Id.tabContent, Fragment1);
                     }
                     else
                     {

@@ -30,7 +30,7 @@ namespace BrisaTec.MyActivity
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.MainFragment);
+            SetContentView(Resource.Layout.TabPage3);
 
             initViews();
             fragmentManager = FragmentManager;
@@ -39,18 +39,18 @@ namespace BrisaTec.MyActivity
 
         private void initViews()
         {
-            tabPage0 = FindViewById(Resource.Id.pager);
+            tabPage0 = FindViewById(Resource.Id.tabPage0);
             tabPage0.Click += onButtonClick;
-            tabPage1 = FindViewById(Resource.Id.address);
+            tabPage1 = FindViewById(Resource.Id.tabPage1);
             tabPage1.Click += onButtonClick;
-            tabPage2 = FindViewById(Resource.Id.person);
+            tabPage2 = FindViewById(Resource.Id.tabPage2);
             tabPage2.Click += onButtonClick;
 
-            tabText0 = (TextView)FindViewById(Resource.Id.tab_text0);
+            tabText0 = (TextView)FindViewById(Resource.Id.tabText0);
             tabText0.Text = "WiFi图标";
-            tabText1 = (TextView)FindViewById(Resource.Id.tab_text1);
+            tabText1 = (TextView)FindViewById(Resource.Id.tabText1);
             tabText1.Text = "大信号图标";
-            tabText2 = (TextView)FindViewById(Resource.Id.tab_text2);
+            tabText2 = (TextView)FindViewById(Resource.Id.tabText2);
             tabText2.Text = "小信号图标";
         }
 
@@ -58,13 +58,13 @@ namespace BrisaTec.MyActivity
         {
             switch (((View)sender).Id)
             {
-                case Resource.Id.pager:
+                case Resource.Id.tabPage0:
                     setTabSelection(0);
                     break;
-                case Resource.Id.address:
+                case Resource.Id.tabPage1:
                     setTabSelection(1);
                     break;
-                case Resource.Id.person:
+                case Resource.Id.tabPage2:
                     setTabSelection(2);
                     break;
             }
@@ -82,7 +82,7 @@ namespace BrisaTec.MyActivity
                     if (Fragment0 == null)
                     {
                         Fragment0 = new ItzSystemUIWifi();
-                        transaction.Add(Resource.Id.content, Fragment0);
+                        transaction.Add(Resource.Id.tabContent, Fragment0);
                     }
                     else
                     {
@@ -94,7 +94,7 @@ namespace BrisaTec.MyActivity
                     if (Fragment1 == null)
                     {
                         Fragment1 = new ItzSystemUISignalLarge();
-                        transaction.Add(Resource.Id.content, Fragment1);
+                        transaction.Add(Resource.Id.tabContent, Fragment1);
                     }
                     else
                     {
@@ -106,7 +106,7 @@ namespace BrisaTec.MyActivity
                     if (Fragment2 == null)
                     {
                         Fragment2 = new ItzSystemUISignalSmall();
-                        transaction.Add(Resource.Id.content, Fragment2);
+                        transaction.Add(Resource.Id.tabContent, Fragment2);
                     }
                     else
                     {

@@ -30,7 +30,7 @@ namespace BrisaTec.MyActivity
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.MainFragment);
+            SetContentView(Resource.Layout.TabPage3);
 
             initViews();
             fragmentManager = FragmentManager;
@@ -39,18 +39,18 @@ namespace BrisaTec.MyActivity
 
         private void initViews()
         {
-            tabPage1 = FindViewById(Resource.Id.pager);
+            tabPage1 = FindViewById(Resource.Id.tabPage0);
             tabPage1.Click += onButtonClick;
-            tabPage0 = FindViewById(Resource.Id.address);
+            tabPage0 = FindViewById(Resource.Id.tabPage1);
             tabPage0.Click += onButtonClick;
-            tabPage2 = FindViewById(Resource.Id.person);
+            tabPage2 = FindViewById(Resource.Id.tabPage2);
             tabPage2.Click += onButtonClick;
 
-            tabText0 = (TextView)FindViewById(Resource.Id.tab_text0);
+            tabText0 = (TextView)FindViewById(Resource.Id.tabText0);
             tabText0.Text = "开启状态";
-            tabText1 = (TextView)FindViewById(Resource.Id.tab_text1);
+            tabText1 = (TextView)FindViewById(Resource.Id.tabText1);
             tabText1.Text = "关闭状态";
-            tabText2 = (TextView)FindViewById(Resource.Id.tab_text2);
+            tabText2 = (TextView)FindViewById(Resource.Id.tabText2);
             tabText2.Text = "其它图标";
         }
 
@@ -58,13 +58,13 @@ namespace BrisaTec.MyActivity
         {
             switch (((View)sender).Id)
             {
-                case Resource.Id.pager:
+                case Resource.Id.tabPage0:
                     setTabSelection(0);
                     break;
-                case Resource.Id.address:
+                case Resource.Id.tabPage1:
                     setTabSelection(1);
                     break;
-                case Resource.Id.person:
+                case Resource.Id.tabPage2:
                     setTabSelection(2);
                     break;
             }
@@ -86,7 +86,7 @@ namespace BrisaTec.MyActivity
                         myArgs.PutString("iconPath", "/iMeihua/ItzTheme/com.android.systemui");
                         myArgs.PutString("xmlPath", "VIVO/Toggle.xml");
                         Fragment0.Arguments = myArgs;
-                        transaction.Add(Resource.Id.content, Fragment0);
+                        transaction.Add(Resource.Id.tabContent, Fragment0);
                     }
                     else
                     {
@@ -102,7 +102,7 @@ namespace BrisaTec.MyActivity
                         myArgs.PutString("iconPath", "/iMeihua/ItzTheme/com.android.systemui");
                         myArgs.PutString("xmlPath", "VIVO/Toggle.xml");
                         Fragment1.Arguments = myArgs;
-                        transaction.Add(Resource.Id.content, Fragment1);
+                        transaction.Add(Resource.Id.tabContent, Fragment1);
                     }
                     else
                     {
@@ -118,7 +118,7 @@ namespace BrisaTec.MyActivity
                         myArgs.PutString("iconPath", "/iMeihua/ItzTheme/com.android.systemui");
                         myArgs.PutString("xmlPath", "VIVO/Toggle.xml");
                         Fragment2.Arguments = myArgs;
-                        transaction.Add(Resource.Id.content, Fragment2);
+                        transaction.Add(Resource.Id.tabContent, Fragment2);
                     }
                     else
                     {

@@ -47,11 +47,11 @@ namespace BrisaTec.MyFragment
 			List < myFileInfo > lstMyFileInfo = myFileInfo.getInfo(this.Activity, xmlPath, iconPath,"AppSys");
 
 
-			GridView gView = appsView.FindViewById<GridView>(Resource.Id.gridView1);
-			gView.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.desktop_systemapp_gridview, lstMyFileInfo, 120, 120);
+			GridView gView = appsView.FindViewById<GridView>(Resource.Id.gvImageList);
+			gView.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.AppIconGridViewItem, lstMyFileInfo, 120, 120);
 			gView.ItemClick += OnGridView_ItemClicked;
 
-			chkPhotoEdit = appsView.FindViewById<CheckBox>(Resource.Id.photoEdit);
+			chkPhotoEdit = appsView.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
 			chkPhotoEdit.Visibility = ViewStates.Gone;
 
 			return appsView;

@@ -37,18 +37,18 @@ namespace BrisaTec.MyFragment
 			{
 				return null;
 			}
-			signalLayout = inflater.Inflate(Resource.Layout.signalicon, container, false);
-			gvIcon = signalLayout.FindViewById<GridView>(Resource.Id.gridView1);
+			signalLayout = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
+			gvIcon = signalLayout.FindViewById<GridView>(Resource.Id.gvImageList);
 			gvIcon.ItemClick += OnGridView_ItemClicked;
 
 			iconPath = rootPath + "/iMeihua/OppTheme/com.android.systemui/res/drawable-xxhdpi";
 			List<myFileInfo> lstMyFileInfo = myFileInfo.getInfo(this.Activity, "OPPO/Signal.xml", iconPath, "wifi");
-			gvIcon.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.signalicon_gridview, lstMyFileInfo, 60, 40); ;
+			gvIcon.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.StatusbarGridViewItem, lstMyFileInfo, 60, 40); ;
 
-			chkPhotoEdit = signalLayout.FindViewById<CheckBox>(Resource.Id.photoEdit);
+			chkPhotoEdit = signalLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
 			chkPhotoEdit.Visibility = ViewStates.Gone;
 
-			chkPhotoSame = signalLayout.FindViewById<CheckBox>(Resource.Id.signalSame);
+			chkPhotoSame = signalLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoSame);
 			chkPhotoSame.Visibility = ViewStates.Gone;
 
 			return signalLayout;
@@ -126,18 +126,18 @@ namespace BrisaTec.MyFragment
 			{
 				return null;
 			}
-			signalLayout = inflater.Inflate(Resource.Layout.signalicon, container, false);
-			gvIcon = signalLayout.FindViewById<GridView>(Resource.Id.gridView1);
+			signalLayout = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
+			gvIcon = signalLayout.FindViewById<GridView>(Resource.Id.gvImageList);
 			gvIcon.ItemClick += OnGridView_ItemClicked;
 
 			iconPath = rootPath + "/iMeihua/OppTheme/com.android.systemui/res/drawable-xxhdpi";
 			List<myFileInfo> lstMyFileInfo = myFileInfo.getInfo(this.Activity, "OPPO/Signal.xml", iconPath, "signal");
-			gvIcon.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.signalicon_gridview, lstMyFileInfo, 60, 40); ;
+			gvIcon.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.StatusbarGridViewItem, lstMyFileInfo, 60, 40); ;
 
-			chkPhotoEdit = signalLayout.FindViewById<CheckBox>(Resource.Id.photoEdit);
+			chkPhotoEdit = signalLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
 			chkPhotoEdit.Visibility = ViewStates.Gone;
 
-			chkPhotoSame = signalLayout.FindViewById<CheckBox>(Resource.Id.signalSame);
+			chkPhotoSame = signalLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoSame);
 			chkPhotoSame.Visibility = ViewStates.Gone;
 
 			return signalLayout;

@@ -34,20 +34,20 @@ namespace BrisaTec.MyFragment
 			{
 				return null;
 			}
-			View signalView = inflater.Inflate(Resource.Layout.signalicon, container, false);
+			View signalView = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
 
 			iconPath = rootPath + "/iMeihua/MtzSystemUI/com.android.systemui/res/drawable-xxhdpi";
 			List<myFileInfo> lstMyFileInfo = myFileInfo.getInfo(this.Activity, "Xiaomi/Signal.xml", iconPath, "wifi");
 
 
-			GridView gView = signalView.FindViewById<GridView>(Resource.Id.gridView1);
-			gView.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.signalicon_gridview, lstMyFileInfo, 60, 40);
+			GridView gView = signalView.FindViewById<GridView>(Resource.Id.gvImageList);
+			gView.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.StatusbarGridViewItem, lstMyFileInfo, 60, 40);
 			gView.ItemClick += OnGridView_ItemClicked;
 
-			chkPhotoEdit = signalView.FindViewById<CheckBox>(Resource.Id.photoEdit);
+			chkPhotoEdit = signalView.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
 			chkPhotoEdit.Visibility = ViewStates.Gone;
 
-			chkPhotoSame = signalView.FindViewById<CheckBox>(Resource.Id.signalSame);
+			chkPhotoSame = signalView.FindViewById<CheckBox>(Resource.Id.chkPhotoSame);
 			chkPhotoSame.Visibility = ViewStates.Gone;
 
 			return signalView;

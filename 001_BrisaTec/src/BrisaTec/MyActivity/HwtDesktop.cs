@@ -34,7 +34,7 @@ namespace BrisaTec.MyActivity
 
             SetContentView(Resource.Layout.HwtDesktop);
 
-            hwtPath = rootPath + "/alleTix/HwtTheme";
+            hwtPath = rootPath + "/iMeihua/HwtTheme";
 
             this.btnThemeInput = this.FindViewById<Button>(Resource.Id.btnThemeInput);
             this.btnThemeInput.Click += new EventHandler(onSelectFileClick);
@@ -48,10 +48,10 @@ namespace BrisaTec.MyActivity
             this.btnIconInput = this.FindViewById<Button>(Resource.Id.btnIconInput);
             this.btnIconInput.Click += new EventHandler(onOtherButtonClick);
 
-            this.btnWallpaper = this.FindViewById<Button>(Resource.Id.btnWallpaper);
+            this.btnWallpaper = this.FindViewById<Button>(Resource.Id.btnPicture1);
             this.btnWallpaper.Click += new EventHandler(onSelectImageClick);
 
-            this.btnLockscreen = this.FindViewById<Button>(Resource.Id.btnLockscreen);
+            this.btnLockscreen = this.FindViewById<Button>(Resource.Id.btnPicture2);
             this.btnLockscreen.Click += new EventHandler(onSelectImageClick);
 
             this.edtTitle = this.FindViewById<EditText>(Resource.Id.edtTitle);
@@ -101,7 +101,7 @@ namespace BrisaTec.MyActivity
 
 
 
-                case Resource.Id.btnWallpaper:
+                case Resource.Id.btnPicture1:
                     file_Target = hwtPath + "/wallpaper/home_wallpaper_0.png";
                     FileHelper.Delete_File(file_Target);
 
@@ -117,7 +117,7 @@ namespace BrisaTec.MyActivity
                     btnWallpaper.Text = "√桌面壁纸";
                     break;
 
-                case Resource.Id.btnLockscreen:
+                case Resource.Id.btnPicture2:
                     file_Target = hwtPath + "/wallpaper/unlock_wallpaper_0.png";
                     FileHelper.Delete_File(file_Target);
 

@@ -42,20 +42,20 @@ namespace BrisaTec.MyActivity
 			base.OnCreate(savedInstanceState);
 
             SetContentView(Resource.Layout.ItzTheme);
-            itzPath = rootPath + "/alleTix/ItzTheme";
+            itzPath = rootPath + "/iMeihua/ItzTheme";
             btnThemeInput = FindViewById<Button>(Resource.Id.btnThemeInput);
             btnThemeInput.Click += onSelectFileClick;
             btnUserAppIcon = FindViewById<Button>(Resource.Id.btnUserAppIcon);
             btnUserAppIcon.Click += onOtherButtonClick;
             btnSystemIcon = FindViewById<Button>(Resource.Id.btnSystemIcon);
             btnSystemIcon.Click += onOtherButtonClick;
-            btnWallpaper = FindViewById<Button>(Resource.Id.btnWallpaper);
+            btnWallpaper = FindViewById<Button>(Resource.Id.btnPicture1);
             btnWallpaper.Click += onSelectImageClick;
-            btnLockscreen = FindViewById<Button>(Resource.Id.btnLockscreen);
+            btnLockscreen = FindViewById<Button>(Resource.Id.btnPicture2);
             btnLockscreen.Click += onSelectImageClick;
             btnWiFiSignal = FindViewById<Button>(Resource.Id.btnWiFiSignal);
             btnWiFiSignal.Click += onOtherButtonClick;
-            btnStatusInput = FindViewById<Button>(Resource.Id.btnStatusInput);
+            btnStatusInput = FindViewById<Button>(Resource.Id.btnStabusInput);
             btnStatusInput.Click += onOtherButtonClick;
 
             btnToggleInput = FindViewById<Button>(Resource.Id.btnToggleInput);
@@ -70,8 +70,8 @@ namespace BrisaTec.MyActivity
             btnThemeCreate = FindViewById<Button>(Resource.Id.btnThemeCreate);
             btnThemeCreate.Click += onCreateClick;
 
-            edtTitle = FindViewById<EditText>(Resource.Id.et_Title);
-			edtAuthor = FindViewById<EditText>(Resource.Id.et_Author);
+            edtTitle = FindViewById<EditText>(Resource.Id.edtTitle);
+			edtAuthor = FindViewById<EditText>(Resource.Id.edtAuthor);
 
 			tvTitle = FindViewById<TextView>(Resource.Id.tvTitle);
 			tvAuthor = FindViewById<TextView>(Resource.Id.tvAuthor);
@@ -143,7 +143,7 @@ namespace BrisaTec.MyActivity
                     Theme_Unzip(sourceFile);
                     break;
 
-                case Resource.Id.btnWallpaper:
+                case Resource.Id.btnPicture1:
                     targetFile = itzPath + "/preview/preview_launcher.png";
                     FileHelper.Delete_File(targetFile);
 
@@ -159,7 +159,7 @@ namespace BrisaTec.MyActivity
                     btnWallpaper.Text = "√桌面壁纸";
                     break;
 
-                case Resource.Id.btnLockscreen:
+                case Resource.Id.btnPicture2:
 
                     targetFile = itzPath + "/preview/preview_lockscreen.png";
                     FileHelper.Delete_File(targetFile);
@@ -276,7 +276,7 @@ namespace BrisaTec.MyActivity
                 case Resource.Id.btnToggleInput:
                     StartActivity(typeof(ItzToggle));
                     break;
-                case Resource.Id.btnStatusInput:
+                case Resource.Id.btnStabusInput:
                     StartActivity(typeof(ItzStatus));
                     break;
 				case Resource.Id.btnHelp:

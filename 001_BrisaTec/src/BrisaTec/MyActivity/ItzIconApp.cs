@@ -28,23 +28,23 @@ namespace BrisaTec.MyActivity
 
             SetContentView(Resource.Layout.IconList);
 
-            itzPath = rootPath + "/alleTix/ItzTheme/appicons";
+            itzPath = rootPath + "/iMeihua/ItzTheme/appicons";
 
             List<myFileInfo> myList = myFileInfo.getInfo(this, "VIVO/AppSys.xml", itzPath, "App25");
 
-            GridView gridView = FindViewById<GridView>(Resource.Id.gridView);
-            gridView.Adapter = new ImageItemAdapter(this, Resource.Layout.GridItem, myList, 120, 120);
+            GridView gridView = FindViewById<GridView>(Resource.Id.gvImageList);
+            gridView.Adapter = new ImageItemAdapter(this, Resource.Layout.AppIconGridViewItem, myList, 120, 120);
             gridView.ItemClick += new System.EventHandler<global::Android.Widget.AdapterView.ItemClickEventArgs>(OnGridView_ItemClicked);
 
             chkPhotoEdit = FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
 
-            ImageHelper.calculateImageSize(rootPath + "/alleTix/ItzTheme/launcher/icon_bg_one.png", ref targetWidth, ref targetHeight);
+            ImageHelper.calculateImageSize(rootPath + "/iMeihua/ItzTheme/launcher/icon_bg_one.png", ref targetWidth, ref targetHeight);
         }
 
         private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
         {
             View iView = e.View;
-            imageView = iView.FindViewById<ImageView>(Resource.Id.imageView);
+            imageView = iView.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
             string resour = imageView.Tag.ToString();
             targetFile = itzPath + "/" + resour + ".png";
 

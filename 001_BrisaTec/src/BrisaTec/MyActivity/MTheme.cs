@@ -45,9 +45,9 @@ namespace BrisaTec.MyActivity
         {
             base.OnCreate(savedInstanceState);
 
-            SetContentView(Resource.Layout.MtzState);
+            SetContentView(Resource.Layout.MtzSystemUI);
 
-            mtzPath = rootPath + "/alleTix/MtzSystemUI";
+            mtzPath = rootPath + "/iMeihua/MtzSystemUI";
             btnThemeInput = FindViewById<Button>(Resource.Id.btnThemeInput);
             btnThemeInput.Click += onSelectFileClick;
 
@@ -60,7 +60,7 @@ namespace BrisaTec.MyActivity
             btnSignalInput = FindViewById<Button>(Resource.Id.btnSignalInput);
             btnSignalInput.Click += onOtherButtonClick;
 
-            btnStatusInput = FindViewById<Button>(Resource.Id.btnStatusInput);
+            btnStatusInput = FindViewById<Button>(Resource.Id.btnStabusInput);
             btnStatusInput.Click += onOtherButtonClick;
 
             btnToggleInput = FindViewById<Button>(Resource.Id.btnToggleInput);
@@ -69,16 +69,16 @@ namespace BrisaTec.MyActivity
             btnBatteryInput = FindViewById<Button>(Resource.Id.btnBatteryInput);
             btnBatteryInput.Click += onOtherButtonClick;
 
-            btnPreview1 = FindViewById<Button>(Resource.Id.btnPreview1);
+            btnPreview1 = FindViewById<Button>(Resource.Id.btnPicture1);
             btnPreview1.Click += onSelectImageClick;
 
-            btnPreview2 = FindViewById<Button>(Resource.Id.btnPreview2);
+            btnPreview2 = FindViewById<Button>(Resource.Id.btnPicture2);
             btnPreview2.Click += onSelectImageClick;
 
-            edtTitle = FindViewById<EditText>(Resource.Id.et_Title);
-            edtAuthor = FindViewById<EditText>(Resource.Id.et_Author);
-            rabtMIUI7 = FindViewById<RadioButton>(Resource.Id.rabtMiui7);
-            rabtMIUI8 = FindViewById<RadioButton>(Resource.Id.rabtMiui8);
+            edtTitle = FindViewById<EditText>(Resource.Id.edtTitle);
+            edtAuthor = FindViewById<EditText>(Resource.Id.edtAuthor);
+            rabtMIUI7 = FindViewById<RadioButton>(Resource.Id.rabtMIUI7);
+            rabtMIUI8 = FindViewById<RadioButton>(Resource.Id.rabtMIUI8);
             tvInfo = FindViewById<TextView>(Resource.Id.tvInfo);
 
         }
@@ -117,14 +117,14 @@ namespace BrisaTec.MyActivity
                     enableControls(false);
                     break;
 
-                case Resource.Id.btnPreview1:
+                case Resource.Id.btnPicture1:
                     targetFile = mtzPath + "/preview/preview_statusbar_0.jpg";
                     Copy_File(sourceFile, targetFile, "预览图1已导入");
 
                     btnPreview1.Text = "√预览图1";
                     break;
 
-                case Resource.Id.btnPreview2:
+                case Resource.Id.btnPicture2:
                     targetFile = mtzPath + "/preview/preview_statusbar_1.jpg";
                     Copy_File(sourceFile, targetFile, "预览图2已导入");
 
@@ -314,7 +314,7 @@ namespace BrisaTec.MyActivity
                 case Resource.Id.btnSignalInput:
                     StartActivity(typeof(MtzSystemUISignal));
                     break;
-                case Resource.Id.btnStatusInput:
+                case Resource.Id.btnStabusInput:
                     StartActivity(typeof(MtzSystemUIStatus));
                     break;
                 case Resource.Id.btnToggleInput:

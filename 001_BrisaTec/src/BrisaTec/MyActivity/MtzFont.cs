@@ -35,8 +35,8 @@ namespace BrisaTec.MyActivity
 
             #region 获取控件
             btnThemeInput = FindViewById<Button>(Resource.Id.btnThemeInput);
-            btnPreviewSmall = FindViewById<Button>(Resource.Id.btnPreviewSmall);
-            btnPreviewLarge = FindViewById<Button>(Resource.Id.btnPreviewLarge);
+            btnPreviewSmall = FindViewById<Button>(Resource.Id.btnPicture2);
+            btnPreviewLarge = FindViewById<Button>(Resource.Id.btnPicture1);
 
             edtTitle = FindViewById<EditText>(Resource.Id.edtTitle);
             edtAuthor = FindViewById<EditText>(Resource.Id.edtAuthor);
@@ -168,12 +168,12 @@ namespace BrisaTec.MyActivity
                     edtTitle.Enabled = true;
                     edtAuthor.Enabled = true;
                     break;
-                case Resource.Id.btnPreviewSmall:
+                case Resource.Id.btnPicture2:
                     targetFile = mtzPath + "/preview/preview_fonts_small_0.jpg";
                     Copy_File(sourceFile, targetFile, "预览小图已导入");
                     btnPreviewSmall.Text = "√预览小图";
                     break;
-                case Resource.Id.btnPreviewLarge:
+                case Resource.Id.btnPicture1:
                     targetFile = mtzPath + "/preview/preview_fonts_0.jpg";
                     Copy_File(sourceFile, targetFile, "预览大图已导入");
                     btnPreviewLarge.Text = "√预览大图";

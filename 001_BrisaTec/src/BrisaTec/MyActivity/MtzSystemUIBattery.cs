@@ -29,7 +29,7 @@ namespace BrisaTec.MyActivity
 		{
 			base.OnCreate (savedInstanceState);
 
-			SetContentView (Resource.Layout.MIUI_Battery);
+			SetContentView (Resource.Layout.MtzSystemUIBattery);
 
 			imgMtzBattery0=FindViewById<ImageView>(Resource.Id.imgMtzBattery0);
 			imgMtzBattery0.Click+=onSelectImageClick;

@@ -15,7 +15,7 @@ namespace BrisaTec.MyActivity
 		protected override void OnCreate (Bundle savedInstanceState)
 		{
 			base.OnCreate (savedInstanceState);
-			SetContentView (Resource.Layout.MIUI_Wifi_Signal);
+			SetContentView (Resource.Layout.TabPage2);
 			initViews();
 			this.fragmentManager=this.FragmentManager;
 			setTabSelection(0);
@@ -29,22 +29,22 @@ namespace BrisaTec.MyActivity
 		private TextView tabText0;
 		private TextView tabText1;
 		private void initViews(){
-			tabPage0 = FindViewById (Resource.Id.linearLayout0);
+			tabPage0 = FindViewById (Resource.Id.tabPage0);
 			tabPage0.Click+=onButtonClick;
-			tabPage1 = FindViewById (Resource.Id.linearLayout1);
+			tabPage1 = FindViewById (Resource.Id.tabPage1);
 			tabPage1.Click+=onButtonClick;
-			tabText0=(TextView)FindViewById(Resource.Id.txt0);
+			tabText0=(TextView)FindViewById(Resource.Id.tabText0);
 			tabText0.Text="WiFi图标";
-			tabText1=(TextView)FindViewById(Resource.Id.txt1);
+			tabText1=(TextView)FindViewById(Resource.Id.tabText1);
 			tabText1.Text="信号图标";
 		}
 		private void onButtonClick(object sender,EventArgs e){
 			{
 				switch(((View)sender).Id){
-				case Resource.Id.linearLayout0:
+				case Resource.Id.tabPage0:
 					setTabSelection(0);
 					break;
-				case Resource.Id.linearLayout1:
+				case Resource.Id.tabPage1:
 					setTabSelection(1);
 					break;
 				}
@@ -63,7 +63,7 @@ namespace BrisaTec.MyActivity
 				tabText0.SetTextColor(Android.Graphics.Color.White);
 				if (Fragment0 == null) {
 					Fragment0 = new MtzSystemUIWifi();
-					transaction.Add (Resource.Id.content, Fragment0);
+					transaction.Add (Resource.Id.tabContent, Fragment0);
 				} else {
 					transaction.Show(Fragment0);
 				}
@@ -72,7 +72,7 @@ namespace BrisaTec.MyActivity
 				tabText1.SetTextColor(Android.Graphics.Color.White);
 				if (Fragment1 == null) {
 					Fragment1 = new BrisaTec.MyFragment.MtzSystemUISignal();
-					transaction.Add (Resource.Id.content, Fragment1);
+					transaction.Add (Resource.Id.tabContent, Fragment1);
 				} else {
 					transaction.Show(Fragment1);
 				}

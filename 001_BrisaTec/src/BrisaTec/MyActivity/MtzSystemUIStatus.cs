@@ -29,14 +29,14 @@ namespace BrisaTec.MyActivity
 		protected override void OnCreate (Bundle savedInstanceState)
 		{
 			base.OnCreate (savedInstanceState);
-			SetContentView (Resource.Layout.MIUI_Status);
+			SetContentView (Resource.Layout.StatusbarGridView);
 
 			iconPath=rootPath+"/iMeihua/MtzSystemUI/com.android.systemui/res/drawable-xxhdpi";
 			string filePath="Xiaomi/Statusbar.xml";
 			List<myFileInfo> lstItems=myFileInfo.getInfo(this,filePath,iconPath,"Statusbar");
 
-			GridView gridview1=FindViewById<GridView> (Resource.Id.gridView1);
-			gridview1.Adapter = new ImageItemAdapter(this,Resource.Layout.MIUI_Status_List,lstItems,60,40);
+			GridView gridview1=FindViewById<GridView> (Resource.Id.gvImageList);
+			gridview1.Adapter = new ImageItemAdapter(this,Resource.Layout.StatusbarGridViewItem,lstItems,60,40);
 			gridview1.ItemClick += OnGridView_ItemClicked;
 
 			chkPhotoEdit=FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
@@ -47,7 +47,7 @@ namespace BrisaTec.MyActivity
 
 		private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
 		{
-			imageView=e.View.FindViewById<ImageView>(Resource.Id.imageView1);
+			imageView=e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
 			string fileName=imageView.Tag.ToString();
 			targetFile=iconPath+"/"+fileName+".png";
 			this.Intent=new Intent();

@@ -22,7 +22,7 @@ namespace BrisaTec.MyActivity
 		protected override void OnCreate (Bundle savedInstanceState)
 		{
 			base.OnCreate (savedInstanceState);
-			SetContentView (Resource.Layout.About);
+			SetContentView (Resource.Layout.Setting);
 
 			tvAoutAppData=FindViewById<TextView>(Resource.Id.tvAoutAppData);
 			tvSavePath=FindViewById<TextView>(Resource.Id.tvSavePath);

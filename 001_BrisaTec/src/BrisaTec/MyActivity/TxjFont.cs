@@ -38,8 +38,8 @@ namespace BrisaTec.MyActivity
 			fontID=num.Next(100,9999).ToString();
 
 			btnThemeInput=FindViewById<Button>(Resource.Id.btnThemeInput);
-			btnPreviewSmall=FindViewById<Button>(Resource.Id.btnPreviewSmall);
-			btnPreviewLarge=FindViewById<Button>(Resource.Id.btnPreviewLarge);
+			btnPreviewSmall=FindViewById<Button>(Resource.Id.btnPicture2);
+			btnPreviewLarge=FindViewById<Button>(Resource.Id.btnPicture1);
 
 			edtTitle=FindViewById<EditText> (Resource.Id.edtTitle);
 			edtAuthor=FindViewById<EditText> (Resource.Id.edtAuthor);
@@ -136,12 +136,12 @@ namespace BrisaTec.MyActivity
 					edtTitle.Enabled=true;
 					edtAuthor.Enabled=true;
 					break;
-				case Resource.Id.btnPreviewSmall:
+				case Resource.Id.btnPicture2:
 					targetPath =txjPath+"/"+ fontID+"_thumb.jpg";
 					Copy_File(srcPath,targetPath,"预览小图已导入");
 					btnPreviewSmall.Text="√预览小图";
 					break;
-				case Resource.Id.btnPreviewLarge:
+				case Resource.Id.btnPicture1:
 					targetPath = txjPath+"/"+ fontID+"_preview.jpg";
 					Copy_File(srcPath,targetPath,"预览大图已导入");
 					btnPreviewLarge.Text="√预览大图";

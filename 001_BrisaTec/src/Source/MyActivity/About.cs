@@ -18,7 +18,7 @@ namespace BrisaTec.MyActivity
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.about);
+            SetContentView(Resource.Layout.About);
 
             tvAboutVersion = FindViewById<TextView>(Resource.Id.tvAboutVersion);
             tvAboutWebsite = FindViewById<TextView>(Resource.Id.tvAboutWebsite);

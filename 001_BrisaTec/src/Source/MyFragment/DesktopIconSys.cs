@@ -55,8 +55,8 @@ namespace BrisaTec.MyFragment
 
             List<myFileInfo> myFileInfoList = myFileInfo.getInfo(this.Activity, xmlPath, iconPath, "IconSys");
 
-            GridView gvIconList = rootView.FindViewById<GridView>(Resource.Id.gvm_icon);
-            gvIconList.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.appicon_gridview_row, myFileInfoList, 120, 120);
+            GridView gvIconList = rootView.FindViewById<GridView>(Resource.Id.gvImageList);
+            gvIconList.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.AppIconGridViewItem, myFileInfoList, 120, 120);
             gvIconList.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(this.OnGridView_ItemClicked);
 
             chkPhotoEdit = rootView.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
@@ -67,7 +67,7 @@ namespace BrisaTec.MyFragment
 
         private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
         {
-            imageView = e.View.FindViewById<ImageView>(Resource.Id.imageView1);
+            imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
 
             string flagName = imageView.Tag.ToString();
             targetFile = iconPath + "/" + flagName + ".png";

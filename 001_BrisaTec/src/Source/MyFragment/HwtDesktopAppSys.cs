@@ -43,12 +43,12 @@ namespace BrisaTec.MyFragment
 
             View rootView = inflater.Inflate(Resource.Layout.fragment_gridview, container, false);
 
-            iconPath = rootPath + "/alleTix/HwtTheme/icons";
+            iconPath = rootPath + "/iMeihua/HwtTheme/icons";
 
             List<myFileInfo> myFileInfoList = myFileInfo.getInfo(this.Activity, "Huawei/AppSys.xml", iconPath, "AppSys");
 
-            GridView gvIconList = rootView.FindViewById<GridView>(Resource.Id.gvm_icon);
-            gvIconList.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.appicon_gridview_row, myFileInfoList, 120, 120);
+            GridView gvIconList = rootView.FindViewById<GridView>(Resource.Id.gvImageList);
+            gvIconList.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.AppIconGridViewItem, myFileInfoList, 120, 120);
             gvIconList.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(this.OnGridView_ItemClicked);
 
             chkPhotoEdit = rootView.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
@@ -59,7 +59,7 @@ namespace BrisaTec.MyFragment
 
         private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
         {
-            imageView = e.View.FindViewById<ImageView>(Resource.Id.imageView1);
+            imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
 
             string flagName = imageView.Tag.ToString();
             targetFile = iconPath + "/" + flagName + ".png";

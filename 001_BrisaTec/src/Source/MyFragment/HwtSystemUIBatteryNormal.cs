@@ -42,14 +42,14 @@ namespace BrisaTec.MyFragment
                 return null;
             }
 
-            View rootView = inflater.Inflate(Resource.Layout.systemui_gridview, container, false);
+            View rootView = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
 
-            iconPath = rootPath + "/alleTix/HwtSystemUI/com.android.systemui/res/drawable-xxhdpi";
+            iconPath = rootPath + "/iMeihua/HwtSystemUI/com.android.systemui/res/drawable-xxhdpi";
 
             List<myFileInfo> myFileInfoList = myFileInfo.getInfo(this.Activity, "Huawei/Battery.xml", iconPath, "normal");
 
-            GridView gvIconList = rootView.FindViewById<GridView>(Resource.Id.gvm_icon);
-            gvIconList.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.systemui_gridview_row, myFileInfoList, 60, 40);
+            GridView gvIconList = rootView.FindViewById<GridView>(Resource.Id.gvImageList);
+            gvIconList.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.StatusbarGridViewItem, myFileInfoList, 60, 40);
             gvIconList.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(this.OnGridView_ItemClicked);
 
             chkPhotoEdit = rootView.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
@@ -62,7 +62,7 @@ namespace BrisaTec.MyFragment
 
         private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
         {
-            imageView = e.View.FindViewById<ImageView>(Resource.Id.imageView1);
+            imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
 
             string flagName = imageView.Tag.ToString();
             targetFile = iconPath + "/" + flagName + ".png";

@@ -39,8 +39,8 @@ namespace BrisaTec.MyActivity
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.layout_mtz);
-            mtzPath = rootPath + "/alleTix/MtzTheme";
+            SetContentView(Resource.Layout.MtzDesktop);
+            mtzPath = rootPath + "/iMeihua/MtzTheme";
 
             btnThemeInput = FindViewById<Button>(Resource.Id.btnThemeInput);
             btnThemeInput.Click += onSelectFileClick;
@@ -52,15 +52,15 @@ namespace BrisaTec.MyActivity
             btnIconInput.Click += onOtherButtonClick;
             btnBlendImage = FindViewById<Button>(Resource.Id.btnBlendImage);
             btnBlendImage.Click += onOtherButtonClick;
-            btnWallpaper = FindViewById<Button>(Resource.Id.btnWallpaper);
+            btnWallpaper = FindViewById<Button>(Resource.Id.btnPicture1);
             btnWallpaper.Click += onSelectImageClick;
-            btnLockscreen = FindViewById<Button>(Resource.Id.btnLockscreen);
+            btnLockscreen = FindViewById<Button>(Resource.Id.btnPicture2);
             btnLockscreen.Click += onSelectImageClick;
 
             edtTitle = FindViewById<EditText>(Resource.Id.edtTitle);
             edtAuthor = FindViewById<EditText>(Resource.Id.edtAuthor);
-            rabtMIUI7 = FindViewById<RadioButton>(Resource.Id.radioButton1);
-            rabtMIUI8 = FindViewById<RadioButton>(Resource.Id.radioButton2);
+            rabtMIUI7 = FindViewById<RadioButton>(Resource.Id.rabtMIUI7);
+            rabtMIUI8 = FindViewById<RadioButton>(Resource.Id.rabtMIUI8);
         }
 
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
@@ -105,7 +105,7 @@ namespace BrisaTec.MyActivity
                     Theme_Unzip(sourceFile);
                     InitControls(false);
                     break;
-                case Resource.Id.btnWallpaper:
+                case Resource.Id.btnPicture1:
                     targetFile = mtzPath + "/wallpaper/preview_miwallpaper_0.png";
                     FileHelper.Delete_File(targetFile);
 
@@ -116,7 +116,7 @@ namespace BrisaTec.MyActivity
                     Copy_File(sourceFile, targetFile, "桌面壁纸已导入");
                     btnWallpaper.Text = "√桌面壁纸";
                     break;
-                case Resource.Id.btnLockscreen:
+                case Resource.Id.btnPicture2:
                     targetFile = mtzPath + "/wallpaper/preview_lockscreen_0.png";
                     FileHelper.Delete_File(targetFile);
 

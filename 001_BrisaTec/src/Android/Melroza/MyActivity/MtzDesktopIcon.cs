@@ -30,7 +30,7 @@ namespace BrisaTec.MyActivity
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.layout_theme);
+            SetContentView(Resource.Layout.TabPage3);
             initViews();
             fragmentManager = FragmentManager;
             setTabSelection(0);
@@ -83,7 +83,7 @@ namespace BrisaTec.MyActivity
                     if (Fragment0 == null)
                     {
                         Fragment0 = new MtzDesktopAppSys();
-                        transaction.Add(Resource.Id.desktopContent, Fragment0);
+                        transaction.Add(Resource.Id.tabContent, Fragment0);
                     }
                     else
                     {
@@ -97,11 +97,11 @@ namespace BrisaTec.MyActivity
                         Fragment1 = new DesktopAppUser();
 
                         Bundle bundle = new Bundle();
-                        bundle.PutString("iconPath", "/alleTix/MtzTheme/icons/res/drawable-xxhdpi");
+                        bundle.PutString("iconPath", "/iMeihua/MtzTheme/icons/res/drawable-xxhdpi");
                         bundle.PutString("xmlPath", "/data/data/net.alletix.BrisaTec/files/AppUser.xml");
                         Fragment1.Arguments = bundle;
 
-                        transaction.Add(Resource.Id.desktopContent, Fragment1);
+                        transaction.Add(Resource.Id.tabContent, Fragment1);
                     }
                     else
                     {
@@ -115,11 +115,11 @@ namespace BrisaTec.MyActivity
                         Fragment2 = new DesktopIconSys();
 
                         Bundle bundle = new Bundle();
-                        bundle.PutString("iconPath", "/alleTix/MtzTheme/icons/res/drawable-xxhdpi");
+                        bundle.PutString("iconPath", "/iMeihua/MtzTheme/icons/res/drawable-xxhdpi");
                         bundle.PutString("xmlPath", "Xiaomi/AppSys.xml");
                         Fragment2.Arguments = bundle;
 
-                        transaction.Add(Resource.Id.desktopContent, Fragment2);
+                        transaction.Add(Resource.Id.tabContent, Fragment2);
                     }
                     else
                     {

@@ -290,6 +290,10 @@ namespace BrisaTec
 			public const int txtTitle = 2131165192;
 			public const int txtvSelectedFolder = 2131165201;
 			public const int txtvSelectedFolderLabel = 2131165200;
+			public const int myGridViewItemImg = 2131165278;
+			
+			public const int myGridViewItemLable = 2131165279;
+			
 			public const int webDonate = 2131165190;
 			
 			static Id()
@@ -308,6 +312,8 @@ namespace BrisaTec
 
 			public const int AppIconGridViewItem = 2130903041;
 			
+			public const int desktop_systemapp = 2130903067;
+			
 			public const int filepicker_createfolder = 2130903042;
 			
 			public const int filepicker_fragment = 2130903043;
@@ -316,10 +322,14 @@ namespace BrisaTec
 			
 			public const int filepicker_mainactivity = 2130903045;
 			
+			public const int fragment_gridview = 2130903068;
+			
 			public const int HwtDesktop = 2130903046;
 			
 			public const int HwtSystemUI = 2130903047;
 
+			public const int IconList = 2130903069;
+			
 			public const int IconMultiGridViewItem = 2130903048;
 			
 			public const int ImageGridView = 2130903049;
@@ -351,6 +361,8 @@ namespace BrisaTec
 			public const int StatusbarGridView = 2130903062;
 			
 			public const int StatusbarGridViewItem = 2130903063;
+			
+			public const int SystemUI = 2130903070;
 			
 			public const int TabPage2 = 2130903064;
 			

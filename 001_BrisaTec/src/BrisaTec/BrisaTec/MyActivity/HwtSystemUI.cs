@@ -42,32 +42,32 @@ namespace BrisaTec.MyActivity
 			
 			hwtPath = rootPath + "/iMeihua/HwtSystemUI";
 
-			btnThemeInput = FindViewById<Button> (Resource.Id.btn_theme_input);
+			btnThemeInput = FindViewById<Button> (Resource.Id.btnThemeInput);
 			btnThemeInput.Click += onSelectFileClick;
 			
-			btnThemeBlank = FindViewById<Button> (Resource.Id.btn_theme_blank);
+			btnThemeBlank = FindViewById<Button> (Resource.Id.btnThemeBlank);
 			btnThemeBlank.Click += onOtherButtonClick;
 
-			btnThemeCreate = FindViewById<Button> (Resource.Id.btn_theme_create);
+			btnThemeCreate = FindViewById<Button> (Resource.Id.btnThemeCreate);
 			btnThemeCreate.Click += onOtherButtonClick;
 
-			btnSignalInput = FindViewById<Button> (Resource.Id.btn_signal_input);
+			btnSignalInput = FindViewById<Button> (Resource.Id.btnSignalInput);
 			btnSignalInput.Click += onOtherButtonClick;
 
-			btnStatusInput = FindViewById<Button> (Resource.Id.btn_status_input);
+			btnStatusInput = FindViewById<Button> (Resource.Id.btnStabusInput);
 			btnStatusInput.Click += onOtherButtonClick;
 
-			btnToggleInput = FindViewById<Button> (Resource.Id.btn_toggle_input);
+			btnToggleInput = FindViewById<Button> (Resource.Id.btnToggleInput);
 			btnToggleInput.Click += onOtherButtonClick;
 
-			btnBatteryInput = FindViewById<Button> (Resource.Id.btn_battery_input);
+			btnBatteryInput = FindViewById<Button> (Resource.Id.btnBatteryInput);
 			btnBatteryInput.Click += onOtherButtonClick;
 			
-			btnPreview1 = FindViewById<Button> (Resource.Id.btn_preview1);
+			btnPreview1 = FindViewById<Button> (Resource.Id.btnPicture1);
 			btnPreview1.Click += onSelectImageClick;
 
-		    edtTitle = FindViewById<EditText>(Resource.Id.edt_title);
-            edtAuthor = FindViewById<EditText>(Resource.Id.edt_author);
+		    edtTitle = FindViewById<EditText>(Resource.Id.edtTitle);
+            edtAuthor = FindViewById<EditText>(Resource.Id.edtAuthor);
         }
 		
 		protected override void OnActivityResult(int requestCode, Android.App.Result resultCode, Android.Content.Intent data)
@@ -91,7 +91,7 @@ namespace BrisaTec.MyActivity
 	        string sourceFile = string.Empty;
 	        string targetFile = string.Empty;
 
-			if (requestCode == Resource.Id.btn_theme_input) {
+			if (requestCode == Resource.Id.btnThemeInput) {
 				sourceFile = data.GetStringExtra ("selected_dir");	
 			} else {
 		        Android.Net.Uri uri = data.Data;  
@@ -106,12 +106,12 @@ namespace BrisaTec.MyActivity
 			
 			switch (requestCode)  
 	        {  
-				case Resource.Id.btn_theme_input:
+				case Resource.Id.btnThemeInput:
 					Theme_Unzip(sourceFile);
 					InitControls(false);
 					break; 
 
-				case Resource.Id.btn_preview1:
+				case Resource.Id.btnPicture1:
                     targetFile = hwtPath + "/preview/preview_systemui_0.png";
                     FileHelper.Delete_File(targetFile);
 					targetFile = hwtPath + "/preview/preview_systemui_0.jpg";
@@ -262,27 +262,27 @@ namespace BrisaTec.MyActivity
         {
             switch (((Button)sender).Id)
             {
-				case Resource.Id.btn_signal_input:
+				case Resource.Id.btnSignalInput:
 					StartActivity(typeof(HwtSystemUISignal));
 					break;
 				
-				case Resource.Id.btn_status_input:
+				case Resource.Id.btnStabusInput:
 					StartActivity(typeof(HwtSystemUIStatus));
 					break;
 				
-				case Resource.Id.btn_toggle_input:
+				case Resource.Id.btnToggleInput:
 					StartActivity(typeof(HwtSystemUIToggle));
 					break;
 
-				case Resource.Id.btn_battery_input:
+				case Resource.Id.btnBatteryInput:
 					StartActivity(typeof(HwtSystemUIBattery));
 					break;
 					
-				case Resource.Id.btn_theme_blank:
+				case Resource.Id.btnThemeBlank:
 					Theme_Blank();
 					break;
 					
-				case Resource.Id.btn_theme_create:
+				case Resource.Id.btnThemeCreate:
 					Theme_Create();
 					break;
             }

@@ -34,7 +34,7 @@ namespace BrisaTec.MyActivity
         {
             base.OnCreate(savedInstanceState);
            
-            SetContentView(Resource.Layout.tabs);
+            SetContentView(Resource.Layout.TabPage3);
 
             initViews();
 
@@ -45,20 +45,20 @@ namespace BrisaTec.MyActivity
  
         private void initViews()
         {
-            tabPage1 = FindViewById(Resource.Id.tab_page1);
+            tabPage1 = FindViewById(Resource.Id.tabPage1);
 			tabPage1.Click += onButtonClick;            
-            tabPage0 = FindViewById(Resource.Id.tab_page0);
+            tabPage0 = FindViewById(Resource.Id.tabPage0);
 			tabPage0.Click += onButtonClick;            
-            tabPage2 = FindViewById(Resource.Id.tab_page2);
+            tabPage2 = FindViewById(Resource.Id.tabPage2);
 			tabPage2.Click += onButtonClick;            
 
-            tabText0 = (TextView)FindViewById(Resource.Id.tab_page0_text);
+            tabText0 = (TextView)FindViewById(Resource.Id.tabText0);
 		    tabText0.Text = "开启状态";
 
-            tabText1 = (TextView)FindViewById(Resource.Id.tab_page1_text);
+            tabText1 = (TextView)FindViewById(Resource.Id.tabText1);
             tabText1.Text = "关闭状态";
 
-            tabText2 = (TextView)FindViewById(Resource.Id.tab_page2_text);
+            tabText2 = (TextView)FindViewById(Resource.Id.tabText2);
             tabText2.Text = "其它图标";
         }
  
@@ -66,13 +66,13 @@ namespace BrisaTec.MyActivity
         {
         	switch (((View) sender).Id)
 			{
-				case Resource.Id.tab_page0:
+				case Resource.Id.tabPage0:
 					setTabSelection(0);
 					break;
-				case Resource.Id.tab_page1:
+				case Resource.Id.tabPage1:
 					setTabSelection(1);
 					break;
-				case Resource.Id.tab_page2:
+				case Resource.Id.tabPage2:
 					setTabSelection(2);
 					break;
 				default:
@@ -98,7 +98,7 @@ namespace BrisaTec.MyActivity
 			            args.PutString("xmlPath", "OPPO/Toggle.xml");
 			            Fragment0.Arguments = args;
 
-			            transaction.Add(Resource.Id.content, Fragment0);
+			            transaction.Add(Resource.Id.tabContent, Fragment0);
 			        }
 			        else
 			        {
@@ -116,7 +116,7 @@ namespace BrisaTec.MyActivity
 			            args.PutString("xmlPath", "OPPO/Toggle.xml");
 			            Fragment1.Arguments = args;
 
-			            transaction.Add(Resource.Id.content, Fragment1);
+			            transaction.Add(Resource.Id.tabContent, Fragment1);
 			        }
 			        else
 			        {
@@ -134,7 +134,7 @@ namespace BrisaTec.MyActivity
 			            args.PutString("xmlPath", "OPPO/Toggle.xml");
 			            Fragment2.Arguments = args;
 
-			            transaction.Add(Resource.Id.content, Fragment2);
+			            transaction.Add(Resource.Id.tabContent, Fragment2);
 			        }
 			        else
 			        {

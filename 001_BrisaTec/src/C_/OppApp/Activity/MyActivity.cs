@@ -31,7 +31,7 @@ namespace BrisaTec.MyActivity
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.layoutDesktopIcon);
+            SetContentView(Resource.Layout.TabPage3);
             // 初始化控件
             initViews();
             fragmentManager = FragmentManager;
@@ -41,11 +41,11 @@ namespace BrisaTec.MyActivity
 
         private void initViews()
         {
-            tabPage1 = FindViewById<View>(Resource.Id.imgBtnHome0);
+            tabPage1 = FindViewById<View>(Resource.Id.tabPage0);
             tabPage1.Click += new System.EventHandler(onButtonClick);
-            tabPage0 = FindViewById<View>(Resource.Id.imgBtnHome1);
+            tabPage0 = FindViewById<View>(Resource.Id.tabPage1);
             tabPage0.Click += new System.EventHandler(onButtonClick);
-            tabPage2 = FindViewById<View>(Resource.Id.imgBtnHome2);
+            tabPage2 = FindViewById<View>(Resource.Id.tabPage2);
             tabPage2.Click += new System.EventHandler(onButtonClick);
             tabText0 = (TextView)FindViewById<TextView>(Resource.Id.tabText0);
             tabText0.Text = "系统应用";
@@ -59,13 +59,13 @@ namespace BrisaTec.MyActivity
         {
             switch (((View)sender).Id)
             {
-                case Resource.Id.imgBtnHome0:
+                case Resource.Id.tabPage0:
                     setTabSelection(0);
                     break;
-                case Resource.Id.imgBtnHome1:
+                case Resource.Id.tabPage1:
                     setTabSelection(1);
                     break;
-                case Resource.Id.imgBtnHome2:
+                case Resource.Id.tabPage2:
                     setTabSelection(2);
                     break;
             }
@@ -84,10 +84,10 @@ namespace BrisaTec.MyActivity
                     {
                         Fragment0 = new MyFragment.DesktopAppSys();
                         Bundle bundle1 = new Bundle();
-                        bundle1.PutString("iconPath", @"/alleTix/ItzTheme/icons");
+                        bundle1.PutString("iconPath", @"/iMeihua/ItzTheme/icons");
                         bundle1.PutString("xmlPath", @"VIVO/AppSys.xml");
                         Fragment0.Arguments = bundle1;
-                        transaction.Add(Resource.Id.content, Fragment0);
+                        transaction.Add(Resource.Id.tabContent, Fragment0);
                     }
                     else
                     {
@@ -100,10 +100,10 @@ namespace BrisaTec.MyActivity
                     {
                         Fragment1 = new MyFragment.DesktopAppUser();
                         Bundle bundle2 = new Bundle();
-                        bundle2.PutString("iconPath", @"/alleTix/ItzTheme/icons");
+                        bundle2.PutString("iconPath", @"/iMeihua/ItzTheme/icons");
                         bundle2.PutString("xmlPath", @"/data/data/net.alletix.BrisaTec/files/AppUser.xml");
                         Fragment1.Arguments = bundle2;
-                        transaction.Add(Resource.Id.content, Fragment1);
+                        transaction.Add(Resource.Id.tabContent, Fragment1);
                     }
                     else
                     {
@@ -116,10 +116,10 @@ namespace BrisaTec.MyActivity
                     {
                         Fragment2 = new MyFragment.DesktopIconSys();
                         Bundle bundle3 = new Bundle();
-                        bundle3.PutString("iconPath", @"/alleTix/ItzTheme/launcher");
+                        bundle3.PutString("iconPath", @"/iMeihua/ItzTheme/launcher");
                         bundle3.PutString("xmlPath", @"VIVO/AppSys.xml");
                         Fragment2.Arguments = bundle3;
-                        transaction.Add(Resource.Id.content, Fragment2);
+                        transaction.Add(Resource.Id.tabContent, Fragment2);
                     }
                     else
                     {
@@ -167,20 +167,20 @@ namespace BrisaTec.MyActivity
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.layoutItzTheme3);
-            itzPath = rootPath + "/alleTix/ItzTheme";
+            SetContentView(Resource.Layout.ItzTheme3);
+            itzPath = rootPath + "/iMeihua/ItzTheme";
             // 先设置按键点击事件，再ENABLE按键
             btnThemeInput = FindViewById<Button>(Resource.Id.btnThemeInput);
             btnThemeInput.Click += onSelectFileClick;
             btnIconInput = FindViewById<Button>(Resource.Id.btnIconInput);
             btnIconInput.Click += onOtherButtonClick;
-            btnWallpaper = FindViewById<Button>(Resource.Id.btnWallpaper);
+            btnWallpaper = FindViewById<Button>(Resource.Id.btnPicture1);
             btnWallpaper.Click += onSelectImageClick;
-            btnLockscreen = FindViewById<Button>(Resource.Id.btnLockscreen);
+            btnLockscreen = FindViewById<Button>(Resource.Id.btnPicture2);
             btnLockscreen.Click += onSelectImageClick;
             btnWiFiSignal = FindViewById<Button>(Resource.Id.btnWiFiSignal);
             btnWiFiSignal.Click += onOtherButtonClick;
-            btnStatusInput = FindViewById<Button>(Resource.Id.btnStatusInput);
+            btnStatusInput = FindViewById<Button>(Resource.Id.btnStabusInput);
             btnStatusInput.Click += onOtherButtonClick;
             btnToggleInput = FindViewById<Button>(Resource.Id.btnToggleInput);
             btnToggleInput.Click += onOtherButtonClick;
@@ -256,7 +256,7 @@ namespace BrisaTec.MyActivity
                 case Resource.Id.btnThemeInput:
                     Theme_Unzip(resultFile);
                     break;
-                case Resource.Id.btnWallpaper:
+                case Resource.Id.btnPicture1:
                     targetFile = itzPath + "/preview/preview_launcher.png";
                     FileHelper.Delete_File(targetFile);
                     targetFile = itzPath + "/wallpaper/default_wallpaper.png";
@@ -267,7 +267,7 @@ namespace BrisaTec.MyActivity
                     Copy_File(resultFile, targetFile, "桌面壁纸已导入");
                     btnWallpaper.Text = "√桌面壁纸";
                     break;
-                case Resource.Id.btnLockscreen:
+                case Resource.Id.btnPicture2:
                     targetFile = itzPath + "/preview/preview_lockscreen.png";
                     FileHelper.Delete_File(targetFile);
                     targetFile = itzPath + "/wallpaper/default_lock_wallpaper.png";
@@ -357,7 +357,7 @@ namespace BrisaTec.MyActivity
                 case Resource.Id.btnToggleInput:
                     StartActivity(typeof(ItzToggle));
                     break;
-                case Resource.Id.btnStatusInput:
+                case Resource.Id.btnStabusInput:
                     StartActivity(typeof(ItzStatus));
                     break;
                 case Resource.Id.btnHelp:
@@ -425,7 +425,7 @@ namespace BrisaTec.MyActivity
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.layoutMainFragment);
+            SetContentView(Resource.Layout.TabPage2);
             // 初始化控件
             initViews();
             fragmentManager = FragmentManager;
@@ -435,9 +435,9 @@ namespace BrisaTec.MyActivity
 
         private void initViews()
         {
-            tabPage0 = FindViewById<View>(Resource.Id.imgBtnHome0);
+            tabPage0 = FindViewById<View>(Resource.Id.tabPage0);
             tabPage0.Click += new System.EventHandler(onButtonClick);
-            tabPage1 = FindViewById<View>(Resource.Id.imgBtnHome1);
+            tabPage1 = FindViewById<View>(Resource.Id.tabPage1);
             tabPage1.Click += new System.EventHandler(onButtonClick);
             tabText0 = (TextView)FindViewById<TextView>(Resource.Id.tabText0);
             tabText0.Text = "WiFi图标";
@@ -449,10 +449,10 @@ namespace BrisaTec.MyActivity
         {
             switch (((View)sender).Id)
             {
-                case Resource.Id.imgBtnHome0:
+                case Resource.Id.tabPage0:
                     setTabSelection(0);
                     break;
-                case Resource.Id.imgBtnHome1:
+                case Resource.Id.tabPage1:
                     setTabSelection(1);
                     break;
             }
@@ -470,7 +470,7 @@ namespace BrisaTec.MyActivity
                     if (Fragment0 == null)
                     {
                         Fragment0 = new MyFragment.OppWifi();
-                        transaction.Add(Resource.Id.content, Fragment0);
+                        transaction.Add(Resource.Id.tabContent, Fragment0);
                     }
                     else
                     {
@@ -482,7 +482,7 @@ namespace BrisaTec.MyActivity
                     if (Fragment1 == null)
                     {
                         Fragment1 = new MyFragment.OppSignal();
-                        transaction.Add(Resource.Id.content, Fragment1);
+                        transaction.Add(Resource.Id.tabContent, Fragment1);
                     }
                     else
                     {
@@ -524,11 +524,11 @@ namespace BrisaTec.MyActivity
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.layoutOppStatus);
-            iconPath = rootPath + "/alleTix/OppTheme/com.android.systemui/res/drawable-xxhdpi";
+            SetContentView(Resource.Layout.StatusbarGridView);
+            iconPath = rootPath + "/iMeihua/OppTheme/com.android.systemui/res/drawable-xxhdpi";
             List<myFileInfo> list = myFileInfo.getInfo(this, "OPPO/Statusbar.xml", iconPath, "Statusbar");
-            GridView gridView = FindViewById<GridView>(Resource.Id.gridView);
-            gridView.Adapter = new ImageItemAdapter(this, Resource.Layout.listItemViewIS, list, 60, 40);
+            GridView gridView = FindViewById<GridView>(Resource.Id.gvImageList);
+            gridView.Adapter = new ImageItemAdapter(this, Resource.Layout.StatusbarGridViewItem, list, 60, 40);
             gridView.ItemClick += OnGridView_ItemClicked;
             chkPhotoEdit = FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
             chkPhotoEdit.Visibility = ViewStates.Gone;
@@ -537,7 +537,7 @@ namespace BrisaTec.MyActivity
         }
         private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
         {
-            imageView = e.View.FindViewById<ImageView>(Resource.Id.itemImage);
+            imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
             string fileName = imageView.Tag.ToString();
             targetFile = iconPath + "/" + fileName + ".png";
             Intent = new Intent();
@@ -595,7 +595,7 @@ namespace BrisaTec.MyActivity
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.layoutMainFragment);
+            SetContentView(Resource.Layout.TabPage2);
             // 初始化控件
             initViews();
             fragmentManager = FragmentManager;
@@ -605,9 +605,9 @@ namespace BrisaTec.MyActivity
 
         private void initViews()
         {
-            tabPage0 = FindViewById<View>(Resource.Id.imgBtnHome0);
+            tabPage0 = FindViewById<View>(Resource.Id.tabPage0);
             tabPage0.Click += new System.EventHandler(onButtonClick);
-            tabPage1 = FindViewById<View>(Resource.Id.imgBtnHome1);
+            tabPage1 = FindViewById<View>(Resource.Id.tabPage1);
             tabPage1.Click += new System.EventHandler(onButtonClick);
             tabText0 = (TextView)FindViewById<TextView>(Resource.Id.tabText0);
             tabText0.Text = "待机电量图标";
@@ -619,10 +619,10 @@ namespace BrisaTec.MyActivity
         {
             switch (((View)sender).Id)
             {
-                case Resource.Id.imgBtnHome0:
+                case Resource.Id.tabPage0:
                     setTabSelection(0);
                     break;
-                case Resource.Id.imgBtnHome1:
+                case Resource.Id.tabPage1:
                     setTabSelection(1);
                     break;
             }
@@ -640,7 +640,7 @@ namespace BrisaTec.MyActivity
                     if (Fragment0 == null)
                     {
                         Fragment0 = new MyFragment.OppBatteryNormal();
-                        transaction.Add(Resource.Id.content, Fragment0);
+                        transaction.Add(Resource.Id.tabContent, Fragment0);
                     }
                     else
                     {
@@ -652,7 +652,7 @@ namespace BrisaTec.MyActivity
                     if (Fragment1 == null)
                     {
                         Fragment1 = new MyFragment.OppBatteryCharge();
-                        transaction.Add(Resource.Id.content, Fragment1);
+                        transaction.Add(Resource.Id.tabContent, Fragment1);
                     }
                     else
                     {

@@ -39,11 +39,11 @@ namespace BrisaTec.MyFragment
             }
 
             // 充电类型
-            batteryLayout = inflater.Inflate(Resource.Layout.myGridView, container, false);
-            gvIcon = batteryLayout.FindViewById<GridView>(Resource.Id.gvIcon);
+            batteryLayout = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
+            gvIcon = batteryLayout.FindViewById<GridView>(Resource.Id.gvImageList);
             gvIcon.ItemClick += OnGridView_ItemClicked;
 
-            iconPath = rootPath + "/alleTix/HwtSystemUI/com.android.systemui/res/drawable-xxhdpi";
+            iconPath = rootPath + "/iMeihua/HwtSystemUI/com.android.systemui/res/drawable-xxhdpi";
             GridView_Init();
 
 
@@ -70,12 +70,12 @@ namespace BrisaTec.MyFragment
         private void GridView_Init()
         {
             List<myFileInfo> itemList = myFileInfo.getInfo(Activity, "Huawei/Battery.xml", iconPath, "charge");
-            gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.ImageItemLayout, itemList, 60, 40);
+            gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.StatusbarGridViewItem, itemList, 60, 40);
         }
 
         private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
         {
-            imageView = e.View.FindViewById<ImageView>(Resource.Id.imgPhoto);
+            imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
             string filename = imageView.Tag.ToString();
 
             targetFile = iconPath + "/" + filename + ".png";

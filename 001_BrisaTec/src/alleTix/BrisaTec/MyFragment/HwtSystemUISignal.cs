@@ -36,15 +36,15 @@ namespace BrisaTec.MyFragment
                 return null;
             }
 
-            signalLayout = inflater.Inflate(Resource.Layout.myGridView, container, false);
+            signalLayout = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
 
             // 初始化 GridView
-            gvIcon = signalLayout.FindViewById<GridView>(Resource.Id.gvIcon);
+            gvIcon = signalLayout.FindViewById<GridView>(Resource.Id.gvImageList);
             gvIcon.ItemClick += OnGridView_ItemClicked;
 
-            iconPath = rootPath + "/alleTix/HwtSystemUI/com.android.systemui/res/drawable-xxhdpi";
+            iconPath = rootPath + "/iMeihua/HwtSystemUI/com.android.systemui/res/drawable-xxhdpi";
             List<myFileInfo> itemList = myFileInfo.getInfo(Activity, "Huawei/Signal.xml", iconPath, "signal");
-            gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.ImageItemLayout, itemList, 60, 40);
+            gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.StatusbarGridViewItem, itemList, 60, 40);
 
 
             chkPhotoEdit = signalLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
@@ -57,7 +57,7 @@ namespace BrisaTec.MyFragment
         }
         private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
         {
-            imageView = e.View.FindViewById<ImageView>(Resource.Id.imgPhoto);
+            imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
             string filename = imageView.Tag.ToString();
 
             targetFile = iconPath + "/" + filename + ".png";

@@ -31,14 +31,14 @@ namespace BrisaTec.MyFragment
                 return null;
             }
 
-            View signalLayout = inflater.Inflate(Resource.Layout.myGridView, container, false);
+            View signalLayout = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
 
             // 初始化 GridView
-            iconPath = rootPath + "/alleTix/HwtSystemUI/com.android.systemui/res/drawable-xxhdpi";
+            iconPath = rootPath + "/iMeihua/HwtSystemUI/com.android.systemui/res/drawable-xxhdpi";
             var itemList = myFileInfo.getInfo(Activity, "Huawei/Signal.xml", iconPath, "wifi");
 
-            GridView gvIcon = signalLayout.FindViewById<GridView>(Resource.Id.gvIcon);
-            gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.ImageItemLayout, itemList, 60, 40);
+            GridView gvIcon = signalLayout.FindViewById<GridView>(Resource.Id.gvImageList);
+            gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.StatusbarGridViewItem, itemList, 60, 40);
             gvIcon.ItemClick += OnGridView_ItemClicked;
 
             chkPhotoEdit = signalLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
@@ -51,7 +51,7 @@ namespace BrisaTec.MyFragment
 
         private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
         {
-            imageView = e.View.FindViewById<ImageView>(Resource.Id.imgPhoto);
+            imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
             string filename = imageView.Tag.ToString();
 
             targetFile = iconPath + "/" + filename + ".png";

@@ -36,15 +36,15 @@ namespace BrisaTec.MyFragment
                 return null;
             }
 
-            signalLayout = inflater.Inflate(Resource.Layout.myGridView, container, false);
+            signalLayout = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
 
             // 初始化 GridView
-            gvIcon = signalLayout.FindViewById<GridView>(Resource.Id.gvIcon);
+            gvIcon = signalLayout.FindViewById<GridView>(Resource.Id.gvImageList);
             gvIcon.ItemClick += OnGridView_ItemClicked;
 
-            iconPath = rootPath + "/alleTix/ItzTheme/com.android.systemui";
+            iconPath = rootPath + "/iMeihua/ItzTheme/com.android.systemui";
             List<myFileInfo> itemList = myFileInfo.getInfo(Activity, "VIVO/Signal.xml", iconPath, "signal");
-            gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.ImageItemLayout, itemList, 60, 40);
+            gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.StatusbarGridViewItem, itemList, 60, 40);
 
             chkPhotoEdit = signalLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
             chkPhotoEdit.Visibility = ViewStates.Gone;
@@ -57,7 +57,7 @@ namespace BrisaTec.MyFragment
 
         private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
         {
-            imageView = e.View.FindViewById<ImageView>(Resource.Id.imgPhoto);
+            imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
             string filename = imageView.Tag.ToString();
 
             targetFile = iconPath + "/" + filename + ".png";

@@ -36,13 +36,13 @@ namespace BrisaTec.MyFragment
                 return null;
             }
 
-            batteryLayout = inflater.Inflate(Resource.Layout.myGridView, container, false);
+            batteryLayout = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
 
             // 初始化 GridView
-            gvIcon = batteryLayout.FindViewById<GridView>(Resource.Id.gvIcon);
+            gvIcon = batteryLayout.FindViewById<GridView>(Resource.Id.gvImageList);
             gvIcon.ItemClick += OnGridView_ItemClicked;
 
-            iconPath = rootPath + "/alleTix/ItzTheme/com.android.systemui";
+            iconPath = rootPath + "/iMeihua/ItzTheme/com.android.systemui";
             GridView_Init();
 
             chkPhotoEdit = batteryLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
@@ -67,12 +67,12 @@ namespace BrisaTec.MyFragment
         private void GridView_Init()
         {
             List<myFileInfo> itemList = myFileInfo.getInfo(Activity, "VIVO/Signal.xml", iconPath, "signal_small");
-            gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.ImageItemLayout, itemList, 60, 40);
+            gvIcon.Adapter = new ImageItemAdapter(Activity, Resource.Layout.StatusbarGridViewItem, itemList, 60, 40);
         }
 
         private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
         {
-            imageView = e.View.FindViewById<ImageView>(Resource.Id.imgPhoto);
+            imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
             string filename = imageView.Tag.ToString();
 
             targetFile = iconPath + "/" + filename + ".png";
