@@ -143,7 +143,8 @@ namespace Device
                         var item = grid.Items[i];
                         var tags = Shown(item).Where(x => x.Tag != null && x.Tag.GetType() == typeof(Java.Lang.Object)).Select(x => x.Tag.ToString());
                         var marks = Shown(item).Any(x => x.Selected) ? " [selected]" : "";
-                        s.AppendLine($"  {i}: \"{Label(item)}\" tag={string.Join(",", tags)}{marks}" + (Shown(item).OfType<ImageView>().Any(x => x.Image != null) ? " [image]" : ""));
+                        string tag = tags.Any() ? " tag=" + string.Join(",", tags) : "";
+                        s.AppendLine($"  {i}: \"{Label(item)}\"{tag}{marks}" + (Shown(item).OfType<ImageView>().Any(x => x.Image != null) ? " [image]" : ""));
                     }
             }
             if (Host.OpenDialog is Dialog d)

@@ -22,7 +22,8 @@ namespace BrisaTec.Tests
             Environment.SetEnvironmentVariable("EXTERNAL_STORAGE", Sdcard);
             if (Directory.Exists("/data/data/net.alletix.BrisaTec"))
                 Directory.Delete("/data/data/net.alletix.BrisaTec", true);
-            System.IO.File.Delete(Android.Runtime.Host.PackagesFile);
+            if (System.IO.File.Exists(Android.Runtime.Host.PackagesFile))
+                System.IO.File.Delete(Android.Runtime.Host.PackagesFile);
             Started = Driver.Start();
         }
 
