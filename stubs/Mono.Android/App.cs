@@ -58,8 +58,8 @@ namespace Android.App
         internal void Create()
         {
             OnCreate(null);
-            OnStart();
-            OnResume();
+            if (!IsFinishing)
+                Restart();
         }
 
         internal void Restart()

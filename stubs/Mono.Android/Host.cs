@@ -163,6 +163,7 @@ namespace Android.Runtime
         /// <summary>Removes a finished activity and hands its result to the activity or fragment that asked.</summary>
         internal static void Finished(Activity activity)
         {
+            bool wasTop = activity == Top;
             if (!Stack.Remove(activity))
                 return;
             activity.Destroy();
@@ -171,7 +172,8 @@ namespace Android.Runtime
                 Say("app ended");
                 return;
             }
-            Top.Restart();
+            if (wasTop)
+                Top.Restart();
             if (activity.Caller != null)
                 Deliver(activity.Caller, activity.ResultCode, activity.ResultData);
         }

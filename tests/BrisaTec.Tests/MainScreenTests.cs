@@ -12,12 +12,14 @@ namespace BrisaTec.Tests
         public void EachButtonOpensItsScreen()
         {
             using var phone = new Phone();
+            System.IO.File.WriteAllText("/data/data/net.alletix.BrisaTec/files/AppUser.xml", "<Data><AppUser /></Data>");
             foreach (var button in Buttons)
             {
                 phone.Run("tap " + button);
                 Assert.DoesNotContain("(MainActivity)", phone.Screen());
                 for (int i = 0; i < 3 && !phone.Screen().Contains("(MainActivity)"); i++)
                     phone.Run("back");
+                Assert.Contains("(MainActivity)", phone.Screen());
             }
             Assert.False(phone.Driver.Ended);
         }
