@@ -64,7 +64,6 @@ namespace BrisaTec.MyActivity
             if (userInputTitle.Length < 1)
             {
                 Toast.MakeText(this, "请填写字体名称", ToastLength.Long).Show();
-                btnThemeCreate.Enabled = false;
                 return;
             }
 
