@@ -64,6 +64,7 @@ namespace BrisaTec.MyActivity
             if (userInputTitle.Length < 1)
             {
                 Toast.MakeText(this, "请填写字体名称", ToastLength.Long).Show();
+                btnThemeCreate.Enabled = false;
                 return;
             }
 
