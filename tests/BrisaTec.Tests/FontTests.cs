@@ -17,14 +17,20 @@ namespace BrisaTec.Tests
             File.WriteAllBytes(phone.File("fonts/My Font.ttf"), Font);
             phone.Picture("big.png", 60, 90);
             phone.Picture("small.jpg", 30, 20, 0xFF0000FF);
-            phone.Run("tap " + mainButton, "tap btnThemeInput");
-            foreach (var dir in phone.File("fonts").Split('/').Where(d => d != ""))
-                phone.Run("item directoryList " + dir);
-            phone.Run("item directoryList My Font.ttf");
-            Assert.Contains("edtTitle EditText \"My Font\"", phone.Screen());
+            phone.Run("tap " + mainButton);
+            void Import()
+            {
+                phone.Run("tap btnThemeInput");
+                foreach (var dir in phone.File("fonts").Split('/').Where(d => d != ""))
+                    phone.Run("item directoryList " + dir);
+                phone.Run("item directoryList My Font.ttf");
+                Assert.Contains("edtTitle EditText \"My Font\"", phone.Screen());
+            }
+            Import();
             phone.Run("tap btnPicture1", "pick " + phone.File("big.png"), "tap btnPicture2", "pick " + phone.File("small.jpg"));
             Assert.Contains("请填写字体名称", phone.Run("type edtTitle ", "type edtAuthor 张三", "tap btnThemeCreate"));
             Assert.Empty(Directory.GetFiles(phone.Sdcard, "*" + ext));
+            Import();
             Assert.Contains("成功", phone.Run("type edtTitle 我的字体", "tap btnThemeCreate"));
             return phone.File("我的字体" + ext);
         }
