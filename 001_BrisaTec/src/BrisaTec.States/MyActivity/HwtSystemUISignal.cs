@@ -21,7 +21,7 @@ namespace BrisaTec.MyActivity
         private TextView tabText0;
         private TextView tabText1;
         private FragmentManager fragmentManager;
-        private MtzSystemUIWifi Fragment0;
+        private HwtSystemUIWifi Fragment0;
         private MyFragment.HwtSystemUISignal Fragment1;
 
         protected override void OnCreate(Bundle savedInstanceState)
@@ -71,7 +71,7 @@ namespace BrisaTec.MyActivity
                     tabText0.SetTextColor(Color.White);
                     if (Fragment0 == null)
                     {
-                        Fragment0 = new MtzSystemUIWifi();
+                        Fragment0 = new HwtSystemUIWifi();
                         Transaction.Add(Resource.Id.tabContent, Fragment0);
                     }
                     else
