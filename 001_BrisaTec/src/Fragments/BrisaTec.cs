@@ -697,7 +697,7 @@ namespace BrisaTec.MyActivity {
                     imageList += s.ToString() + ".png|";
                 }
 
-                GridView_Show(imageList);
+                GridView_Show(imageList.TrimEnd('|'));
 
                 //添加到xml中
                 BlendXml_Edit(imageList);//添加到xml文件中
