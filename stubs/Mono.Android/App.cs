@@ -11,7 +11,7 @@ using Android.Widget;
 
 namespace Android.App
 {
-    public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+    public enum Result { Canceled = 0, Ok = -1 }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class ActivityAttribute : Attribute
@@ -51,7 +51,6 @@ namespace Android.App
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
-        protected virtual void OnResume() { }
         protected virtual void OnDestroy() { }
         protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
 
@@ -62,11 +61,7 @@ namespace Android.App
                 Restart();
         }
 
-        internal void Restart()
-        {
-            OnStart();
-            OnResume();
-        }
+        internal void Restart() => OnStart();
 
         internal void Destroy() => OnDestroy();
 
@@ -212,8 +207,6 @@ namespace Android.App
             if (Host.OpenDialog == this)
                 Host.OpenDialog = null;
         }
-
-        public void Dismiss() => Hide();
 
         /// <summary>The person presses a button of the dialog.</summary>
         public void Press(string text)

@@ -148,7 +148,7 @@ namespace Android.Content.Res
 
 namespace Android.Content.PM
 {
-    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1 }
+    public enum ScreenOrientation { Portrait = 1 }
 
     [Flags]
     public enum ApplicationInfoFlags { System = 1 }

@@ -174,7 +174,6 @@ namespace Android.Graphics
             return new Color((int)(colorString.Length == 7 ? v | 0xFF000000 : v));
         }
 
-        public static implicit operator int(Color color) => color.argb;
     }
 }
 

@@ -19,14 +19,9 @@ namespace Android.Views
 
     public class KeyEvent
     {
-        public KeyEvent(KeyEventActions action, Keycode code)
-        {
-            Action = action;
-            KeyCode = code;
-        }
+        public KeyEvent(KeyEventActions action, Keycode code) { Action = action; }
 
         public KeyEventActions Action { get; }
-        public Keycode KeyCode { get; }
     }
 
     public class View : Java.Lang.Object
@@ -145,11 +140,7 @@ namespace Android.Widget
 
     public class LinearLayout : ViewGroup { }
     public class FrameLayout : ViewGroup { }
-    public class RelativeLayout : ViewGroup { }
-    public class ScrollView : FrameLayout { }
-    public class HorizontalScrollView : FrameLayout { }
     public class RadioGroup : LinearLayout { }
-    public class Space : View { }
 
     public class TextView : View
     {
@@ -193,8 +184,6 @@ namespace Android.Widget
         public void SetImageDrawable(Drawable drawable) => Image = drawable;
         public void SetImageResource(int resId) => Image = resId;
     }
-
-    public class ImageButton : ImageView { }
 
     public abstract class BaseAdapter : Java.Lang.Object
     {
