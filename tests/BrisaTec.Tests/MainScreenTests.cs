@@ -45,6 +45,7 @@ namespace BrisaTec.Tests
             Assert.Contains("toast: 无内部存储空间，不能使用本软件。", phone.Started);
             var screen = phone.Screen();
             Assert.Contains("btnMainMtzFont Button \"小米字体\" [off]", screen);
+            Assert.Contains("btnMainItzTheme3 Button \"VIVO 3.x主题\" [off]", screen);
             Assert.DoesNotContain("btnMainAbout Button \"关于\" [off]", screen);
         }
 

@@ -143,6 +143,7 @@ namespace BrisaTec
                     btnMainMtzFont.Enabled = false;
                     btnMainTxjFont.Enabled = false;
                     btnMainItzTheme.Enabled = false;
+                    btnMainItzTheme3.Enabled = false;
                     btnMainSetting.Enabled = false;
                     btnMainHwtDesktop.Enabled = false;
                     btnMainMtzDesktop.Enabled = false;
