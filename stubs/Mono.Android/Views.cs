@@ -108,6 +108,8 @@ namespace Android.Views
                 view.Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
             if (view is TextView text && Attr("text") is string value)
                 text.Text = value.StartsWith("@string/") ? StringResource(value.Substring(8)) : value;
+            if (view is TextView linked && Attr("autoLink") is string autoLink)
+                linked.LinksWeb = autoLink.Split('|').Any(a => a == "web" || a == "all");
             if (view is CompoundButton button && Attr("checked") == "true")
                 button.Checked = true;
             if (view is ViewGroup group)
@@ -148,6 +150,18 @@ namespace Android.Widget
         public Color TextColor { get; private set; }
         public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
         public void SetTextColor(Color color) => TextColor = color;
+        /// <summary>android:autoLink="web": a touch opens the URL the text holds, as Android's link does.</summary>
+        internal bool LinksWeb { get; set; }
+
+        public override bool PerformClick()
+        {
+            if (!base.PerformClick())
+                return false;
+            var url = System.Text.RegularExpressions.Regex.Match(Text ?? "", @"https?://\S+");
+            if (LinksWeb && url.Success)
+                Context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(url.Value)));
+            return true;
+        }
     }
 
     public class Button : TextView { }

@@ -56,6 +56,7 @@ namespace BrisaTec.Tests
             var output = phone.Run("tap btnMainAbout");
             Assert.Contains("web: http://www.appsite.example/app/donate.aspx", output);
             Assert.Contains("tvAboutVersion TextView \"版本：1.0\"", phone.Screen());
+            Assert.Contains("browser: http://www.beautify.example", phone.Run("tap tvAboutWebsite"));
         }
 
         [Fact]
