@@ -79,7 +79,7 @@ namespace BrisaTec.Tests
             Assert.Contains("== 设置", phone.Run("tap btnMainHwtDesktop", "screen"));
             phone.Run("tap btnAppUser", "tap btnImagePickMul", "item gridGallery 微信", "item gridGallery 微博", "tap btnGalleryOk", "back", "back",
                 "tap btnThemeBlank", "tap btnIconInput", "item gvImageList 相机", "pick " + red, "item gvImageList 电话", "pick " + red,
-                "tap tabPage0", "item gvImageList 微信", "pick " + red, "item gvImageList 微博", "pick " + red,
+                "tap tabPage1", "item gvImageList 微信", "pick " + red, "item gvImageList 微博", "pick " + red,
                 "tap tabPage2", "item gvImageList 图标背景", "pick " + red, "item gvImageList 图标遮罩", "pick " + red, "back",
                 "tap btnPicture1", "pick " + wall, "tap btnPicture2", "pick " + wall, "type edtTitle 海风", "type edtAuthor 小红", "tap btnThemeCreate");
 

@@ -50,7 +50,7 @@ namespace BrisaTec.Tests
             Assert.Contains("toast: 先选择要修改图标的第三方应用才能制作主题。", output);
             output += phone.Run(new[] { "tap btnThemeInput" }.Concat(Walk(phone.File("old.mtz"))).Concat(new[] {
                 "tap btnIconInput", "item gvImageList 相机", "pick " + phone.File("pics/a.png"),
-                "tap tabPage0", "item gvImageList 微信", "pick " + phone.File("pics/b.png"),
+                "tap tabPage1", "item gvImageList 微信", "pick " + phone.File("pics/b.png"),
                 "tap tabPage2", "item gvImageList 图标遮罩", "pick " + phone.File("pics/c.png"), "back" }).ToArray());
             output += Blend(phone, 0, 2) + phone.Run("tap btnPicture1", "pick " + phone.File("pics/wall.png"),
                 "type edtTitle 蓝天", "type edtAuthor 我", "check rabtMIUI8", "tap btnThemeCreate");

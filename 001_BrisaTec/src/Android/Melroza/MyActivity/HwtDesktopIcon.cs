@@ -58,10 +58,10 @@ namespace BrisaTec.MyActivity
             View layout = (View)sender;
             switch (layout.Id)
             {
-                case Resource.Id.tabPage1:
+                case Resource.Id.tabPage0:
                     setTabSelection(0);
                     break;
-                case Resource.Id.tabPage0:
+                case Resource.Id.tabPage1:
                     setTabSelection(1);
                     break;
                 case Resource.Id.tabPage2:
