@@ -157,8 +157,7 @@ namespace Android.Widget
         {
             if (!base.PerformClick())
                 return false;
-            var url = System.Text.RegularExpressions.Regex.Match(Text ?? "", @"https?://\S+");
-            if (LinksWeb && url.Success)
+            if (LinksWeb && System.Text.RegularExpressions.Regex.Match(Text ?? "", @"https?://\S+") is { Success: true } url)
                 Context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(url.Value)));
             return true;
         }
