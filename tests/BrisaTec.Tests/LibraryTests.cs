@@ -36,6 +36,19 @@ namespace BrisaTec.Tests
             Assert.Equal("OK", FileHelper.DeCompress(folder));
             Assert.Equal(3000, new FileInfo(folder + "/res/drawable/b.png").Length);
         }
+
+        [Fact]
+        public void JavaCompressClosesEveryFile()
+        {
+            using var phone = new Phone();
+            string folder = phone.File("work/icons");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(folder + "/a.txt", "A");
+            File.WriteAllText(folder + "/b.txt", "B");
+            Assert.Equal("OK", FileHelper.JavaCompress(folder, phone.File("work/icons.zip")));
+            foreach (var file in Directory.GetFiles(folder))
+                File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+        }
     }
 
     public class ImageHelperTests
@@ -63,6 +76,20 @@ namespace BrisaTec.Tests
                 Assert.Equal(SKEncodedImageFormat.Jpeg, codec.EncodedFormat);
             Assert.True(Pixel(phone.File("r/tall.jpg"), 48, 48).Green > 240);
             Assert.True(Pixel(phone.File("r/tall.jpg"), 20, 48).Green < 16);
+        }
+
+        [Fact]
+        public void ResizeToGivenSizeScalesWholePicture()
+        {
+            using var phone = new Phone();
+            string small = phone.Picture("p/small.png", 40, 20);
+            ImageHelper.resizeImage(small, phone.File("r/wide.png"), 40, 20, 80, 0);
+            ImageHelper.resizeImage(small, phone.File("r/high.png"), 40, 20, 0, 60);
+            using (var bitmap = SKBitmap.Decode(phone.File("r/wide.png")))
+                Assert.Equal((80, 40), (bitmap.Width, bitmap.Height));
+            using (var bitmap = SKBitmap.Decode(phone.File("r/high.png")))
+                Assert.Equal((120, 60), (bitmap.Width, bitmap.Height));
+            Assert.Equal(SKColors.Red, Pixel(phone.File("r/wide.png"), 79, 39));
         }
 
         [Fact]

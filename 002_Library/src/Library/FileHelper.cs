@@ -134,9 +134,9 @@ namespace BrisaTec.Library {
                     while( ( rc = fileIn.Read( buffer ) ) >= 0 ) {
                         outZipO.Write( buffer , 0 , rc );
                     }
+                    fileIn.Close();
                 }
                 outZipO.CloseEntry();
-                fileIn.Close();
                 outZipO.Close();
                 outFileS.Close();
 

@@ -117,16 +117,16 @@ namespace BrisaTec.Library {
             float srcRatio;
             if( targetHeight == 0 ) {
                 srcRatio = ( float ) sourceWidth / ( float ) targetWidth;
-                targetHeight = ( int ) ( srcRatio >= 1 ? Math.Round( sourceHeight / srcRatio ) : Math.Round( sourceHeight * srcRatio ) );
+                targetHeight = ( int ) Math.Round( sourceHeight / srcRatio );
             } else if( targetWidth == 0 ) {
                 srcRatio = ( float ) sourceHeight / ( float ) targetHeight;
-                targetWidth = ( int ) ( srcRatio >= 1 ? Math.Round( sourceWidth / srcRatio ) : Math.Round( sourceWidth * srcRatio ) );
+                targetWidth = ( int ) Math.Round( sourceWidth / srcRatio );
             }
 
             using( Bitmap srcObj = decodeFile( sourceFile, targetWidth, targetHeight, "FIT" ) ) {
                 Bitmap targetObj = Bitmap.CreateBitmap( targetWidth, targetHeight, Bitmap.Config.Argb8888 );
                 Canvas canvas = new Canvas( targetObj );
-                canvas.DrawBitmap( srcObj, 0, 0, null );
+                canvas.DrawBitmap( Bitmap.CreateScaledBitmap( srcObj, targetWidth, targetHeight, true ), 0, 0, null );
 
                 if( System.IO.File.Exists( targetFile ) )
                     File.Delete( targetFile );
