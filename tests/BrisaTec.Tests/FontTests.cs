@@ -63,6 +63,9 @@ namespace BrisaTec.Tests
         public void TxjFontPackage()
         {
             using var phone = new Phone();
+            // a work folder left from an earlier font with another ID
+            Directory.CreateDirectory(phone.File("iMeihua/TxjFont"));
+            File.WriteAllText(phone.File("iMeihua/TxjFont/1.xml"), "<bbkfont/>");
             string package = Make(phone, "btnMainTxjFont", ".txj");
             using var zip = ZipFile.OpenRead(package);
             string id = Path.GetFileNameWithoutExtension(Phone.Entries(package).Single(e => e.EndsWith(".ttf")));

@@ -157,8 +157,9 @@ namespace BrisaTec.MyActivity
 		protected override void OnStart()
 		{
 			base.OnStart();
-			if (!Directory.Exists (txjPath)) {
+			if (!File.Exists (txjPath+"/"+ fontID+".xml")) {
 				try{
+					FileHelper.Directory_Delete(txjPath);
 					var configFile=txjPath+"/"+ fontID+".xml";
 					FileHelper.Copy_AssetsFile(this,"VIVO/Font/txj.xml",configFile);
 
