@@ -47,6 +47,23 @@ namespace BrisaTec.Tests
             Assert.Equal("张三", description.Element("author").Value);
             Assert.Equal("张三", description.Element("designer").Value);
             Assert.Equal("8", description.Element("uiVersion").Value);
+            Assert.Contains("成功", phone.Run("type edtTitle 蓝色", "tap btnThemeCreate"));
+            Assert.True(File.Exists(phone.File("蓝色.mtz")));
+        }
+
+        [Fact]
+        public void DamagedThemeCanBeFollowedByAnotherImport()
+        {
+            using var phone = new Phone();
+            File.WriteAllText(phone.File("bad.mtz"), "x");
+            phone.Package("good.mtz", ("description.xml", "<theme><title>t</title></theme>"));
+            string[] Import(string name) => phone.Sdcard.Split('/', System.StringSplitOptions.RemoveEmptyEntries).Append(name)
+                .Select(d => "item directoryList " + d).Prepend("tap btnThemeInput").ToArray();
+            phone.Run("tap btnMainMtzSystemUI");
+            phone.Run(Import("bad.mtz"));
+            Assert.Contains("tvInfo TextView \"错误：", phone.Screen());
+            Assert.Contains("toast: 主题导入完毕", phone.Run(Import("good.mtz")));
+            Assert.Contains("btnThemeCreate Button \"生成\"\n", phone.Screen());
         }
 
         [Fact]

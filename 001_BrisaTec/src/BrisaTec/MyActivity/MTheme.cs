@@ -114,7 +114,6 @@ namespace BrisaTec.MyActivity
             {
                 case Resource.Id.btnThemeInput:
                     Theme_Unzip(sourceFile);
-                    enableControls(false);
                     break;
 
                 case Resource.Id.btnPicture1:
@@ -219,7 +218,7 @@ namespace BrisaTec.MyActivity
 
 
                 //在主线程中显示数据
-                RunOnUiThread(() => { progressDialog.Hide(); });
+                RunOnUiThread(() => { progressDialog.Hide(); enableControls(false); });
                 //关闭进度条
 
                 //判断
