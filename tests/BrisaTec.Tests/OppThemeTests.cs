@@ -57,6 +57,7 @@ namespace BrisaTec.Tests
                 "tap tabPage1", "item gvImageList 微信", "pick " + red, "item gvImageList QQ", "pick " + red,
                 "tap tabPage2", "item gvImageList 文件夹背景", "pick " + red, "back",
                 "tap btnPicture1", "pick " + wall, "tap btnThemeCreate");
+            Assert.Contains("btnThemeCreate Button \"生成\"\n", phone.Screen());
             string package = Directory.GetFiles(phone.File("Download"), "主题_*.theme").Single();
             Assert.Equal(new[] { "com.android.systemui", "com.oppo.launcher", "icons", "theme.xml", "wallpaper" },
                 Phone.Entries(package).OrderBy(e => e, System.StringComparer.Ordinal));
@@ -79,6 +80,17 @@ namespace BrisaTec.Tests
             Assert.Equal(new[] { "stat_sys_signal_4", "stat_sys_signal_4_black", "stat_sys_signal_4_roam", "stat_sys_signal_4_roam_black",
                 "stat_sys_signal_cu_4", "stat_sys_signal_cu_4_black", "stat_sys_signal_lte_4", "stat_sys_signal_lte_4_single",
                 "stat_sys_signal_lte_4_single_black", "stat_sys_wifi_signal_4", "stat_sys_wifi_signal_4_black" }, files);
+        }
+
+        [Fact]
+        public void BatteryIconMakesChargingCopyOnlyWhenTicked()
+        {
+            using var phone = Imported();
+            string red = phone.Picture("Pictures/red.png", 60, 40);
+            phone.Run("tap btnBatteryInput", "item gvImageList 电量 10", "pick " + red, "check chkPhotoSame", "item gvImageList 电量 50", "pick " + red);
+            var files = Directory.GetFiles(phone.File("iMeihua/OppTheme/com.android.systemui/" + Res))
+                .Select(Path.GetFileNameWithoutExtension).Where(f => f.Contains("battery")).OrderBy(f => f, System.StringComparer.Ordinal);
+            Assert.Equal(new[] { "stat_sys_battery_10", "stat_sys_battery_50", "stat_sys_battery_fast_50" }, files);
         }
     }
 }

@@ -114,8 +114,10 @@ namespace BrisaTec.MyFragment
 
 			FileHelper.Copy_File(filePath,targetFile);
 
-			targetFile = targetFile.Replace ("battery", "battery_fast");
-			FileHelper.Copy_File(filePath,targetFile);
+			if (chkPhotoSame.Checked) {
+				targetFile = targetFile.Replace ("battery", "battery_fast");
+				FileHelper.Copy_File(filePath,targetFile);
+			}
 
 			reloadImage (targetFile);
 		}

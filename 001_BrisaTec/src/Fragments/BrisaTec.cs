@@ -328,7 +328,7 @@ namespace BrisaTec.MyActivity {
                 result = FileHelper.Compress(sourcePath, "Java");
 
                 result = FileHelper.JavaCompress(oppPath, targetFile);
-                RunOnUiThread(() => pd.Hide());
+                RunOnUiThread(() => { pd.Hide(); enableControls(false); });
                 if (result == "OK") {
                     RunOnUiThread(() => Toast.MakeText(this, $"成功保存在{targetPath}", ToastLength.Long).Show());
                 }
