@@ -55,6 +55,21 @@ namespace BrisaTec.Tests
         }
 
         [Fact]
+        public void DamagedThemesAreNeitherReportedImportedNorSaved()
+        {
+            using var phone = new Phone();
+            string hwt = phone.File("bad.hwt");
+            File.WriteAllText(hwt, "x");
+            string output = phone.Run("install com.tencent.mm 微信", "tap btnMainHwtDesktop", "tap btnAppUser", "tap btnImagePickMul",
+                "item gridGallery 微信", "tap btnGalleryOk", "back", "back");
+            foreach (var screen in new[] { "btnMainHwtDesktop", "btnMainHwtSystemUI" })
+                output += phone.Run("back", "tap " + screen) + phone.Run(Import(phone, hwt)) + phone.Run("type edtTitle 空", "type edtAuthor 我", "tap btnThemeCreate");
+            Assert.Equal(4, output.Split("toast: 错误：").Length - 1);
+            Assert.DoesNotContain("完毕", output);
+            Assert.DoesNotContain("成功", output);
+        }
+
+        [Fact]
         public void BatteryIconGetsItsBlackAndNewCopies()
         {
             using var phone = new Phone();

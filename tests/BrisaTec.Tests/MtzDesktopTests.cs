@@ -88,5 +88,17 @@ namespace BrisaTec.Tests
             Assert.Equal(new[] { "0.png" }, Directory.GetFiles(icons + "/res/drawable-xxhdpi").Select(Path.GetFileName));
             Assert.Contains("<Param name=\"images\" value=\"0.png\" />", File.ReadAllText(icons + "/transform_config.xml"));
         }
+
+        [Fact]
+        public void DamagedThemeIsNeitherReportedImportedNorSaved()
+        {
+            using var phone = new Phone();
+            File.WriteAllText(phone.File("bad.mtz"), "x");
+            string output = Start(phone) + phone.Run(new[] { "tap btnThemeInput" }.Concat(Walk(phone.File("bad.mtz")))
+                .Concat(new[] { "type edtTitle 空", "type edtAuthor 我", "tap btnThemeCreate" }).ToArray());
+            Assert.Equal(2, output.Split("toast: 错误：").Length - 1);
+            Assert.DoesNotContain("完毕", output);
+            Assert.DoesNotContain("成功", output);
+        }
     }
 }

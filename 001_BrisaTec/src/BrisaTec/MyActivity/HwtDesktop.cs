@@ -218,10 +218,10 @@ namespace BrisaTec.MyActivity
                     ThemeInfo_Edit("designer", themeAuth);
 
                     targetFile = targetPath + "/" + themeTitle + ".hwt";
-                    FileHelper.DotNetCompress(hwtPath, targetFile);
+                    result = FileHelper.DotNetCompress(hwtPath, targetFile);
                 }
 
-                RunOnUiThread(() => Toast.MakeText(this, "成功保存在" + targetPath, ToastLength.Long).Show());
+                RunOnUiThread(() => Toast.MakeText(this, result == "OK" ? "成功保存在" + targetPath : "错误：" + result, ToastLength.Long).Show());
 
                 RunOnUiThread(() => dialog.Hide());
             })).Start();
@@ -258,7 +258,7 @@ namespace BrisaTec.MyActivity
                     }
                 }
 
-                RunOnUiThread(() => Toast.MakeText(this, "主题导入完毕", ToastLength.Long).Show());
+                RunOnUiThread(() => Toast.MakeText(this, result == "OK" ? "主题导入完毕" : "错误：" + result, ToastLength.Long).Show());
 
                 RunOnUiThread(() => dialog.Hide());
             })).Start();

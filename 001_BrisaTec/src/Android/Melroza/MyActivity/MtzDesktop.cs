@@ -202,9 +202,9 @@ namespace BrisaTec.MyActivity
                     ThemeInfo_Edit("designer", author);
 
                     targetFile = targetPath + "/" + title + ".mtz";
-                    FileHelper.DotNetCompress(mtzPath, targetFile);
+                    result = FileHelper.DotNetCompress(mtzPath, targetFile);
                 }
-                RunOnUiThread(() => { Toast.MakeText(this, "成功保存在" + targetPath, ToastLength.Long).Show(); });
+                RunOnUiThread(() => { Toast.MakeText(this, result == "OK" ? "成功保存在" + targetPath : "错误：" + result, ToastLength.Long).Show(); });
                 RunOnUiThread(() => { progressDialog.Hide(); });
             })).Start();
         }
@@ -222,7 +222,8 @@ namespace BrisaTec.MyActivity
             ProgressDialog progressDialog = ProgressDialog.Show(this, "导入中", "正在导入主题，请稍候...", true);
             new Thread(new ThreadStart(delegate
             {
-                if (FileHelper.DeCompress(sourceFile, mtzPath) == "OK")
+                string result = FileHelper.DeCompress(sourceFile, mtzPath);
+                if (result == "OK")
                 {
                     string srcFile = mtzPath + "/icons";
                     string desFile = mtzPath + "/icons";
@@ -237,7 +238,7 @@ namespace BrisaTec.MyActivity
                         }
                     }
                 }
-                RunOnUiThread(() => { Toast.MakeText(this, "主题导入完毕", ToastLength.Long).Show(); });
+                RunOnUiThread(() => { Toast.MakeText(this, result == "OK" ? "主题导入完毕" : "错误：" + result, ToastLength.Long).Show(); });
                 RunOnUiThread(() => { progressDialog.Hide(); });
             })).Start();
         }

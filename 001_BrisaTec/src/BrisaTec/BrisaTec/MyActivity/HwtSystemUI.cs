@@ -197,11 +197,11 @@ namespace BrisaTec.MyActivity
 					ThemeInfo_Edit("designer", author);
 
 					targetFile = targetPath + "/" + title + ".hwt";
-					FileHelper.DotNetCompress(hwtPath, targetFile);
+					result = FileHelper.DotNetCompress(hwtPath, targetFile);
 				}
 
 				RunOnUiThread(() => {
-					Toast.MakeText(this, "成功保存在" + targetPath, ToastLength.Long).Show();
+					Toast.MakeText(this, result == "OK" ? "成功保存在" + targetPath : "错误：" + result, ToastLength.Long).Show();
 				});
 
 				RunOnUiThread(() => progressDialog.Hide());
@@ -222,7 +222,8 @@ namespace BrisaTec.MyActivity
         {
 			ProgressDialog progressDialog = ProgressDialog.Show(this, "导入中", "正在导入主题，请稍候...", true);
 			new System.Threading.Thread(new ThreadStart(delegate {
-            if (FileHelper.DeCompress(sourceFile, hwtPath) == "OK")
+            string result = FileHelper.DeCompress(sourceFile, hwtPath);
+            if (result == "OK")
             {
                 string sourcePath = hwtPath + "/com.android.systemui";
                 string targetPath = hwtPath + "/com.android.systemui/";
@@ -239,7 +240,7 @@ namespace BrisaTec.MyActivity
             }
 			
 				RunOnUiThread(() => {
-					Toast.MakeText(this, "主题导入完毕", ToastLength.Long).Show();
+					Toast.MakeText(this, result == "OK" ? "主题导入完毕" : "错误：" + result, ToastLength.Long).Show();
 				});
 				
 				RunOnUiThread(() => progressDialog.Hide());
