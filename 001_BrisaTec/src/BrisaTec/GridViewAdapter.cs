@@ -14,6 +14,7 @@ namespace BrisaTec
 		Context mContext = null;
 		LayoutInflater inflater = null;
 		List<MultiSelectFile> data = new List<MultiSelectFile> ();
+		Dictionary<ImageView, string> imagePaths = new Dictionary<ImageView, string> ();
 
 		public MultiGridViewAdapter (Context c)
 		{
@@ -117,8 +118,10 @@ namespace BrisaTec
 		//异步加载图片，图片多时，不会卡,重要
 		async void DisplayImage (ImageView imageView, string filePath)
 		{ 
+			imagePaths [imageView] = filePath;
 			var result = await ImageReadHelper.LoadBitmap(filePath, 120, 120);
-			imageView.SetImageBitmap (result);
+			if (imagePaths [imageView] == filePath)
+				imageView.SetImageBitmap (result);
 		}
 
 

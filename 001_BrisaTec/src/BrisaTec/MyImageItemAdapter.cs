@@ -15,6 +15,7 @@ namespace BrisaTec
 
 		private int _imageWidth;
 		private int _imageHeight;
+		private Dictionary<ImageView, string> _imagePaths = new Dictionary<ImageView, string>();
 
 		public ImageItemAdapter(Activity currentContext, int gridViewItem, List<myFileInfo> lstFlimInfo, int imageWidth, int imageHeight)
         {
@@ -76,8 +77,10 @@ namespace BrisaTec
 		//异步加载图片，图片多时，不会卡,重要
 		async void DisplayImage (ImageView imageView, string filePath)
         { 
+			_imagePaths[imageView] = filePath;
 			var result = await ImageReadHelper.LoadBitmap(filePath, _imageWidth, _imageHeight);
-			imageView.SetImageBitmap (result);
+			if (_imagePaths[imageView] == filePath)
+				imageView.SetImageBitmap (result);
 		}
 
 

@@ -119,13 +119,13 @@ namespace BrisaTec
                 holder.ImgQueue = convertView.FindViewById<ImageView>(Resource.Id.imgQueue);
                 holder.ImgTitle = convertView.FindViewById<TextView>(Resource.Id.txtTitle);
                 holder.ImgQueueSelected = convertView.FindViewById<ImageView>(Resource.Id.imgQueueSelected);
-                holder.ImgQueueSelected.Visibility = isSelect ? ViewStates.Visible : ViewStates.Gone;
                 convertView.Tag = holder;
             }
             else
             {
                 holder = (ViewHolder)convertView.Tag;
             }
+            holder.ImgQueueSelected.Visibility = isSelect ? ViewStates.Visible : ViewStates.Gone;
 
             holder.ImgQueue.Tag = position;
             holder.ImgQueue.SetImageDrawable(data[position].AppIcon);
