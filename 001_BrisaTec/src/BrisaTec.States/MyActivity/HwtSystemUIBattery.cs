@@ -26,7 +26,7 @@ namespace BrisaTec.MyActivity
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            base.OnCreate(savedInstanceState);
+            base.OnCreate(null);
             SetContentView(Resource.Layout.TabPage2);
 
             initViews();

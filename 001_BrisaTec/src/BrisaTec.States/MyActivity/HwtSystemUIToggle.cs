@@ -29,7 +29,7 @@ namespace BrisaTec.MyActivity
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            base.OnCreate(savedInstanceState);
+            base.OnCreate(null);
             SetContentView(Resource.Layout.TabPage3);
 
             initViews();

@@ -14,7 +14,7 @@ namespace BrisaTec.MyActivity
 	{
 		protected override void OnCreate (Bundle savedInstanceState)
 		{
-			base.OnCreate (savedInstanceState);
+			base.OnCreate (null);
 			SetContentView (Resource.Layout.TabPage2);
 			initViews();
 			this.fragmentManager=this.FragmentManager;

@@ -30,7 +30,7 @@ namespace BrisaTec.MyActivity
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            base.OnCreate(savedInstanceState);
+            base.OnCreate(null);
             SetContentView(Resource.Layout.TabPage3);
             // 初始化控件
             initViews();
@@ -424,7 +424,7 @@ namespace BrisaTec.MyActivity
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            base.OnCreate(savedInstanceState);
+            base.OnCreate(null);
             SetContentView(Resource.Layout.TabPage2);
             // 初始化控件
             initViews();
@@ -594,7 +594,7 @@ namespace BrisaTec.MyActivity
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            base.OnCreate(savedInstanceState);
+            base.OnCreate(null);
             SetContentView(Resource.Layout.TabPage2);
             // 初始化控件
             initViews();
