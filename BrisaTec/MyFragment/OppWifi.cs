@@ -1,0 +1,106 @@
+using Android.App;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Content;
+using Android.Widget;
+
+using BrisaTec.Library;
+using System.IO;
+using System.Collections.Generic;
+using System;
+
+namespace BrisaTec.MyFragment
+{
+	#region 图标
+	public class OppWifi : Fragment
+	{
+		protected string rootPath = Android.OS.Environment.ExternalStorageDirectory.Path;
+		protected string iconPath = string.Empty;
+		protected string targetFile = string.Empty;
+
+		protected CheckBox chkPhotoEdit;
+		protected CheckBox chkPhotoSame;
+		protected ImageView imageView;
+		protected View signalLayout;
+		protected GridView gvIcon;
+
+		public override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+		}
+
+		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+		{
+			if (container == null)
+			{
+				return null;
+			}
+			signalLayout = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
+			gvIcon = signalLayout.FindViewById<GridView>(Resource.Id.gvImageList);
+			gvIcon.ItemClick += OnGridView_ItemClicked;
+
+			iconPath = rootPath + "/iMeihua/OppTheme/com.android.systemui/res/drawable-xxhdpi";
+			List<myFileInfo> lstMyFileInfo = myFileInfo.getInfo(this.Activity, "OPPO/Signal.xml", iconPath, "wifi");
+			gvIcon.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.StatusbarGridViewItem, lstMyFileInfo, 60, 40); ;
+
+			chkPhotoEdit = signalLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
+			chkPhotoEdit.Visibility = ViewStates.Gone;
+
+			chkPhotoSame = signalLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoSame);
+			chkPhotoSame.Visibility = ViewStates.Gone;
+
+			return signalLayout;
+		}
+
+		private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
+		{
+			imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
+			var tag = imageView.Tag;
+			targetFile = iconPath + "/" + tag.ToString() + ".png";
+
+			Intent intent = new Intent();
+			intent.SetType("image/*");
+			intent.SetAction(Intent.ActionGetContent);
+			StartActivityForResult(Intent.CreateChooser(intent, "选择图标"), imageView.Id);
+		}
+
+		public override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
+		{
+			switch (resultCode)
+			{
+				case Result.Ok:
+					// The user picked a image.
+					break;
+
+				case Result.Canceled:
+					// The user did not pick a image.
+					return;
+
+				default:
+					throw new System.ArgumentOutOfRangeException(nameof(resultCode));
+			}
+
+			var srcFile = data.Data;
+			var filePath = ImagePathHelper.getPath(this.Activity, srcFile);
+			if (string.IsNullOrEmpty(filePath) || !System.IO.File.Exists(filePath))
+			{
+				Toast.MakeText(this.Activity, "此图片异常，请选其它图片", ToastLength.Short).Show();
+				return;
+			}
+			FileHelper.Copy_File(filePath, targetFile);
+			targetFile = targetFile.Replace(".png", "_black.png");
+			FileHelper.Copy_File(filePath, targetFile);
+			reloadImage(targetFile);
+		}
+
+		//异步加载图片，图片多时，不会卡,重要
+		async void reloadImage(string filePath)
+		{
+			var result = await ImageReadHelper.LoadBitmap(filePath, 60, 40);
+			imageView.SetImageBitmap(result);
+		}
+	}
+	#endregion
+}
