@@ -121,24 +121,24 @@ namespace BrisaTec.Library {
             try {
                 string[] nameArr = Directory.GetFiles( sourceFolder, "*.*", SearchOption.AllDirectories );
 
-                FileStream outFileS = new FileStream( targetFile, System.IO.FileMode.OpenOrCreate );
-                Java.Util.Zip.ZipOutputStream outZipO = new Java.Util.Zip.ZipOutputStream( outFileS );
+                FileStream outFileStream = new FileStream( targetFile, System.IO.FileMode.OpenOrCreate );
+                Java.Util.Zip.ZipOutputStream outZipStream = new Java.Util.Zip.ZipOutputStream( outFileStream );
                 Java.IO.FileInputStream fileIn = null;
                 foreach( string item in nameArr ) {
                     fileIn = new Java.IO.FileInputStream( item );
 
-                    Java.Util.Zip.ZipEntry entryEry = new Java.Util.Zip.ZipEntry( item.Substring( sourceFolder.Length + 1 ) );
-                    outZipO.PutNextEntry( entryEry );
+                    Java.Util.Zip.ZipEntry entry = new Java.Util.Zip.ZipEntry( item.Substring( sourceFolder.Length + 1 ) );
+                    outZipStream.PutNextEntry( entry );
                     byte[] buffer = new byte[ 1024 ];
                     int rc = 0;
                     while( ( rc = fileIn.Read( buffer ) ) >= 0 ) {
-                        outZipO.Write( buffer , 0 , rc );
+                        outZipStream.Write( buffer , 0 , rc );
                     }
                     fileIn.Close();
                 }
-                outZipO.CloseEntry();
-                outZipO.Close();
-                outFileS.Close();
+                outZipStream.CloseEntry();
+                outZipStream.Close();
+                outFileStream.Close();
 
                 return "OK";
             } catch( Exception ex ) {

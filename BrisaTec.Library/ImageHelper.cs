@@ -54,18 +54,18 @@ namespace BrisaTec.Library {
 
                     int newWidth = 0, newHeight = 0, top = 0, left = 0;
                     bool isNewSize = false;
-                    float srcRatio = ( float ) sourceWidth / ( float ) targetWidth;
-                    float srcRatio2 = ( float ) sourceHeight / ( float ) targetHeight;
+                    float widthRatio = ( float ) sourceWidth / ( float ) targetWidth;
+                    float heightRatio = ( float ) sourceHeight / ( float ) targetHeight;
 
                     if( sourceWidth > targetWidth || sourceHeight > targetHeight ) {
                         isNewSize = true;
-                        if( srcRatio > srcRatio2 ) {
-                            newHeight = ( int ) ( srcRatio >= 1 ? Math.Round( sourceHeight / srcRatio ) : Math.Round( sourceHeight * srcRatio ) );
-                            newWidth = ( int ) ( srcRatio >= 1 ? Math.Round( sourceWidth / srcRatio ) : Math.Round( sourceWidth * srcRatio ) );
+                        if( widthRatio > heightRatio ) {
+                            newHeight = ( int ) ( widthRatio >= 1 ? Math.Round( sourceHeight / widthRatio ) : Math.Round( sourceHeight * widthRatio ) );
+                            newWidth = ( int ) ( widthRatio >= 1 ? Math.Round( sourceWidth / widthRatio ) : Math.Round( sourceWidth * widthRatio ) );
                             top = ( targetHeight - newHeight ) / 2;
-                        } else if( srcRatio < srcRatio2 ) {
-                            newWidth = ( int ) ( srcRatio2 >= 1 ? Math.Round( sourceWidth / srcRatio2 ) : Math.Round( sourceWidth * srcRatio2 ) );
-                            newHeight = ( int ) ( srcRatio2 >= 1 ? Math.Round( sourceHeight / srcRatio2 ) : Math.Round( sourceHeight * srcRatio2 ) );
+                        } else if( widthRatio < heightRatio ) {
+                            newWidth = ( int ) ( heightRatio >= 1 ? Math.Round( sourceWidth / heightRatio ) : Math.Round( sourceWidth * heightRatio ) );
+                            newHeight = ( int ) ( heightRatio >= 1 ? Math.Round( sourceHeight / heightRatio ) : Math.Round( sourceHeight * heightRatio ) );
                             left = ( targetWidth - newWidth ) / 2;
                         } else {
                             newHeight = targetHeight;
@@ -210,7 +210,7 @@ namespace BrisaTec.Library {
         }
 
         //亮度 对比度
-        public static void sontrastImage( string sourceFile, string targetFile, float brightness, float contrast = 2 ) {
+        public static void contrastImage( string sourceFile, string targetFile, float brightness, float contrast = 2 ) {
             int width = 0, height = 0;
             calculateImageSize( sourceFile, ref width, ref height );
             Bitmap imgObj = decodeFile( sourceFile, width, height, "FIT" );

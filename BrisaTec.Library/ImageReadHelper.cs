@@ -60,13 +60,13 @@ namespace BrisaTec.Library {
                 float srcRatio = ( float ) srcWidth / ( float ) srcHeight;
                 float dstRatio = ( float ) dstWidth / ( float ) dstHeight;
                 if( srcRatio > dstRatio ) {
-                    int scrRectWidth = ( int ) ( srcHeight * dstRatio );
-                    int scrRectLeft = ( srcWidth - scrRectWidth ) / 2;
-                    return new Rect( scrRectLeft , 0 , scrRectLeft + scrRectWidth , srcHeight );
+                    int srcRectWidth = ( int ) ( srcHeight * dstRatio );
+                    int srcRectLeft = ( srcWidth - srcRectWidth ) / 2;
+                    return new Rect( srcRectLeft , 0 , srcRectLeft + srcRectWidth , srcHeight );
                 } else {
                     int srcRectHeight = ( int ) ( srcWidth / dstRatio );
-                    int scrRectTop = ( srcHeight - srcRectHeight ) / 2;
-                    return new Rect( 0 , scrRectTop , srcWidth , scrRectTop + srcRectHeight );
+                    int srcRectTop = ( srcHeight - srcRectHeight ) / 2;
+                    return new Rect( 0 , srcRectTop , srcWidth , srcRectTop + srcRectHeight );
                 }
             } else {
                 return new Rect( 0 , 0 , srcWidth , srcHeight );

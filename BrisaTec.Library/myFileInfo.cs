@@ -10,14 +10,14 @@ namespace BrisaTec.Library {
         public string Path { get; set; }
         public string Tag { get; set; }
 
-        public static string getStatusOff( Context context, string xmlPath, string filePath, string dataType, string stausOn ) {
+        public static string getStatusOff( Context context, string xmlPath, string filePath, string dataType, string statusOn ) {
             string path = string.Empty;
             Stream xmlStream = context.Assets.Open( xmlPath );
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.Load( xmlStream );
             foreach( XmlNode xn in xmlDoc.SelectSingleNode( "Data/" + dataType ) ) {
-                if( xn.Attributes != null && stausOn == xn.Attributes[ "StatusOn" ].Value ) {
+                if( xn.Attributes != null && statusOn == xn.Attributes[ "StatusOn" ].Value ) {
                     path = filePath + "/" + xn.Attributes[ "StatusOff" ].Value + ".png";
                 }
             }
@@ -108,11 +108,11 @@ namespace BrisaTec.Library {
             List<myFileInfo> listData = new List<myFileInfo>(); ;
 
             string[] filelist = Directory.GetFiles( filePath, "*.png" );
-            foreach( string xn in filelist ) {
+            foreach( string file in filelist ) {
                 myFileInfo item = new myFileInfo();
-                item.Name = System.IO.Path.GetFileNameWithoutExtension( xn );
-                item.Tag = xn;
-                item.Path = xn;
+                item.Name = System.IO.Path.GetFileNameWithoutExtension( file );
+                item.Tag = file;
+                item.Path = file;
                 listData.Add( item );
             }
 

@@ -102,9 +102,9 @@ namespace BrisaTec.Tests
             Assert.Equal(new SKColor(54, 54, 54), Pixel(output, 5, 5));
             ImageHelper.transparentImage(half, output);
             Assert.Equal(new SKColor(54, 54, 54, 128), Pixel(output, 5, 5));
-            ImageHelper.sontrastImage(grey, output, 50, 1);
+            ImageHelper.contrastImage(grey, output, 50, 1);
             Assert.Equal(new SKColor(178, 178, 178), Pixel(output, 5, 5));
-            ImageHelper.sontrastImage(grey, output, 0);
+            ImageHelper.contrastImage(grey, output, 0);
             Assert.Equal(SKColors.White, Pixel(output, 5, 5));
         }
 
