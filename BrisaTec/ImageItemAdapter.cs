@@ -17,11 +17,11 @@ namespace BrisaTec
 		private int _imageHeight;
 		private Dictionary<ImageView, string> _imagePaths = new Dictionary<ImageView, string>();
 
-		public ImageItemAdapter(Activity currentContext, int gridViewItem, List<myFileInfo> lstFlimInfo, int imageWidth, int imageHeight)
+		public ImageItemAdapter(Activity currentContext, int gridViewItem, List<myFileInfo> lstMyFileInfo, int imageWidth, int imageHeight)
         {
             _CurrentContext=currentContext;
             _gridViewItem=gridViewItem;
-            _lstMyFileInfo=lstFlimInfo;
+            _lstMyFileInfo=lstMyFileInfo;
 
 			_imageWidth = imageWidth;
 			_imageHeight = imageHeight;

@@ -102,7 +102,7 @@ namespace BrisaTec
             StartActivity(Intent.CreateChooser(intent, "分享給.."));
         }
 
-        protected string imehuaPath = string.Empty;
+        protected string imeihuaPath = string.Empty;
         protected override void OnStart()
         {
             base.OnStart();
@@ -113,7 +113,7 @@ namespace BrisaTec
                 string sdcardPath = Android.OS.Environment.ExternalStorageDirectory.Path;//sdcard路径
                 if (Android.OS.Environment.ExternalStorageState == Android.OS.Environment.MediaMounted)
                 {
-                    imehuaPath = sdcardPath + "/iMeihua";
+                    imeihuaPath = sdcardPath + "/iMeihua";
                 }
                 else
                 {
@@ -128,12 +128,12 @@ namespace BrisaTec
                     Toast.MakeText(this, "内部存储空间小于100M，不能使用本软件。", ToastLength.Long).Show();
                 }
 
-                string resultDelelteDir = FileHelper.Directory_Delete(imehuaPath);
-                if (!string.IsNullOrEmpty(resultDelelteDir) && resultDelelteDir != "OK")
+                string resultDeleteDir = FileHelper.Directory_Delete(imeihuaPath);
+                if (!string.IsNullOrEmpty(resultDeleteDir) && resultDeleteDir != "OK")
                 {
                     /*不能删除文件夹,提示 */
                     isAllOK = false;
-                    Toast.MakeText(this, resultDelelteDir, ToastLength.Long).Show();
+                    Toast.MakeText(this, resultDeleteDir, ToastLength.Long).Show();
                 }
             }
             finally
@@ -166,7 +166,7 @@ namespace BrisaTec
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            FileHelper.Directory_Delete(imehuaPath);
+            FileHelper.Directory_Delete(imeihuaPath);
         }
 
         public override bool OnKeyDown(Keycode keyCode, KeyEvent e)/*Android重写返回键*/

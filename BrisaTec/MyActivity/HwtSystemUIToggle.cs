@@ -39,10 +39,10 @@ namespace BrisaTec.MyActivity
 
         private void initViews()
         {
-            tabPage1 = FindViewById(Resource.Id.tabPage0);
-            tabPage1.Click += onButtonClick;
-            tabPage0 = FindViewById(Resource.Id.tabPage1);
+            tabPage0 = FindViewById(Resource.Id.tabPage0);
             tabPage0.Click += onButtonClick;
+            tabPage1 = FindViewById(Resource.Id.tabPage1);
+            tabPage1.Click += onButtonClick;
             tabPage2 = FindViewById(Resource.Id.tabPage2);
             tabPage2.Click += onButtonClick;
 

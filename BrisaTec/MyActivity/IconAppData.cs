@@ -125,7 +125,7 @@ namespace BrisaTec.MyActivity {
 
         private IEnumerable<IconAppInfo> AppList {
             get {
-                List<IconAppInfo> ladInfo = new List<IconAppInfo>();
+                List<IconAppInfo> appList = new List<IconAppInfo>();
                 try {
                     XmlDocument xmlDoc = new XmlDocument();
                     xmlDoc.Load(xmlPath);
@@ -141,7 +141,7 @@ namespace BrisaTec.MyActivity {
                                 icApp.DisplayName = xnd.Attributes["Name"].Value;
                                 icApp.PackageName = xnd.Attributes["ID"].Value;
                                 icApp.AppIcon = iconDra;
-                                ladInfo.Add(icApp);
+                                appList.Add(icApp);
                             }
                             catch { }
                         }
@@ -150,7 +150,7 @@ namespace BrisaTec.MyActivity {
                 catch {
                     throw;
                 }
-                return ladInfo;
+                return appList;
             }
         }
     }

@@ -65,7 +65,7 @@ namespace BrisaTec.MyActivity {
 
             Task.Run(() => {
                 handler.Post(() => {
-                    adapter.AddAll(GalleryPhotos);
+                    adapter.AddAll(InstalledApps);
 
                 });
                 RunOnUiThread(() => pd.Hide());
@@ -99,9 +99,9 @@ namespace BrisaTec.MyActivity {
             adapter.ChangeSelection(args.View, args.Position);
         }
 
-        private IEnumerable<IconAppInfo> GalleryPhotos {
+        private IEnumerable<IconAppInfo> InstalledApps {
             get {
-                List<IconAppInfo> ladInfo = new List<IconAppInfo>();
+                List<IconAppInfo> appList = new List<IconAppInfo>();
                 try {
                     string id = string.Empty;
                     string name = string.Empty;
@@ -120,7 +120,7 @@ namespace BrisaTec.MyActivity {
                                 app.DisplayName = name;
                                 app.AppIcon = iconDra;
 
-                                ladInfo.Add(app);
+                                appList.Add(app);
                             }
                         }
                         else if (AppType == "AppUser") {
@@ -129,7 +129,7 @@ namespace BrisaTec.MyActivity {
                                 app.DisplayName = name;
                                 app.AppIcon = iconDra;
 
-                                ladInfo.Add(app);
+                                appList.Add(app);
                             }
                         }
                     }
@@ -137,7 +137,7 @@ namespace BrisaTec.MyActivity {
                 catch {
                     throw;
                 }
-                return ladInfo;
+                return appList;
             }
         }
     }

@@ -41,10 +41,10 @@ namespace BrisaTec.MyActivity
 
         private void initViews()
         {
-            tabPage1 = FindViewById<View>(Resource.Id.tabPage0);
-            tabPage1.Click += new System.EventHandler(onButtonClick);
-            tabPage0 = FindViewById<View>(Resource.Id.tabPage1);
+            tabPage0 = FindViewById<View>(Resource.Id.tabPage0);
             tabPage0.Click += new System.EventHandler(onButtonClick);
+            tabPage1 = FindViewById<View>(Resource.Id.tabPage1);
+            tabPage1.Click += new System.EventHandler(onButtonClick);
             tabPage2 = FindViewById<View>(Resource.Id.tabPage2);
             tabPage2.Click += new System.EventHandler(onButtonClick);
             tabText0 = (TextView)FindViewById<TextView>(Resource.Id.tabText0);

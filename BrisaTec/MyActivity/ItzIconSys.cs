@@ -45,8 +45,8 @@ namespace BrisaTec.MyActivity
         {
             View iView = e.View;
             imageView = iView.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
-            string resour = imageView.Tag.ToString();
-            targetFile = itzPath + "/" + resour + ".png";
+            string imageName = imageView.Tag.ToString();
+            targetFile = itzPath + "/" + imageName + ".png";
 
             Intent = new Android.Content.Intent();
             Intent.SetType("image/*");

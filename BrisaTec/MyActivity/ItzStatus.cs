@@ -56,18 +56,18 @@ namespace BrisaTec.MyActivity
 
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
-            bool flag = false;
+            bool resultSucceed = false;
             switch (resultCode)
             {
                 case Result.Ok:
-                    flag = true;
+                    resultSucceed = true;
                     break;
                 case Result.Canceled:
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("resultCode");
             }
-            if (!flag)
+            if (!resultSucceed)
                 return;
 
             Android.Net.Uri uri = data.Data;

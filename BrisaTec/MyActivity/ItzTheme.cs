@@ -88,10 +88,10 @@ namespace BrisaTec.MyActivity
 		{
             disableControls();
 
-            string DataTime = DateTime.Now.ToString("Mddhhmm");
+            string themeTitle = DateTime.Now.ToString("Mddhhmm");
 
             string targetPath = FileHelper.GetSavePath(this);
-            string targetFile = targetPath + "/主题_" + DataTime;
+            string targetFile = targetPath + "/主题_" + themeTitle;
 
             //开启一个进度条
             ProgressDialog progressDialog = ProgressDialog.Show(this, "生成中", "正在导出主题，请稍候...", true);

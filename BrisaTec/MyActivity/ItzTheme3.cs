@@ -154,10 +154,10 @@ namespace BrisaTec.MyActivity
                 string result = FileHelper.DeCompress(sourceFile, itzPath);
                 if (result == "OK")
                 {
-                    string prekage = itzPath + "/com.android.systemui";
-                    result = FileHelper.DeCompress(prekage);
-                    prekage = itzPath + "/icons";
-                    if (!Directory.Exists(prekage))
+                    string sourceThemeFile = itzPath + "/com.android.systemui";
+                    result = FileHelper.DeCompress(sourceThemeFile);
+                    sourceThemeFile = itzPath + "/icons";
+                    if (!Directory.Exists(sourceThemeFile))
                     {
                         result = "不是3.x主题。";
                     }

@@ -165,9 +165,9 @@ namespace BrisaTec.MyActivity {
                     Stream mystream = this.Assets.Open("Xiaomi/transform_config.xml");
                     xmldocNew.Load(mystream);
 
-                    foreach (XmlNode actv in xmldoc.DocumentElement) {
+                    foreach (XmlNode childNode in xmldoc.DocumentElement) {
                         XmlNode xe = xmldocNew.DocumentElement.SelectSingleNode("//IconTransform");
-                        xe.AppendChild(xmldocNew.ImportNode(actv, true));
+                        xe.AppendChild(xmldocNew.ImportNode(childNode, true));
                     }
                     xmldocNew.Save(xmlPath);
                     return;

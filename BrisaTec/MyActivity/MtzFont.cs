@@ -127,14 +127,14 @@ namespace BrisaTec.MyActivity
         
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
-            bool isRGB = false;
+            bool resultSucceed = false;
             switch (resultCode)
             {
-                case Result.Ok: isRGB = true; break;
-                case Result.Canceled: isRGB = false; break;
+                case Result.Ok: resultSucceed = true; break;
+                case Result.Canceled: resultSucceed = false; break;
                 default: throw new ArgumentOutOfRangeException("resultCode");
             }
-            if (!isRGB)
+            if (!resultSucceed)
                 return;
 
             string targetFile = string.Empty;

@@ -35,9 +35,9 @@ namespace BrisaTec.MyActivity
 			string filePath="Xiaomi/Statusbar.xml";
 			List<myFileInfo> lstItems=myFileInfo.getInfo(this,filePath,iconPath,"Statusbar");
 
-			GridView gridview1=FindViewById<GridView> (Resource.Id.gvImageList);
-			gridview1.Adapter = new ImageItemAdapter(this,Resource.Layout.StatusbarGridViewItem,lstItems,60,40);
-			gridview1.ItemClick += OnGridView_ItemClicked;
+			GridView gridView=FindViewById<GridView> (Resource.Id.gvImageList);
+			gridView.Adapter = new ImageItemAdapter(this,Resource.Layout.StatusbarGridViewItem,lstItems,60,40);
+			gridView.ItemClick += OnGridView_ItemClicked;
 
 			chkPhotoEdit=FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
 			chkPhotoEdit.Visibility=ViewStates.Gone;

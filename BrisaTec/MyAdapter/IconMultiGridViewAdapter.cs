@@ -117,7 +117,7 @@ namespace BrisaTec
 
                 holder = new ViewHolder();
                 holder.ImgQueue = convertView.FindViewById<ImageView>(Resource.Id.imgQueue);
-                holder.ImgTitle = convertView.FindViewById<TextView>(Resource.Id.txtTitle);
+                holder.TxtTitle = convertView.FindViewById<TextView>(Resource.Id.txtTitle);
                 holder.ImgQueueSelected = convertView.FindViewById<ImageView>(Resource.Id.imgQueueSelected);
                 convertView.Tag = holder;
             }
@@ -129,7 +129,7 @@ namespace BrisaTec
 
             holder.ImgQueue.Tag = position;
             holder.ImgQueue.SetImageDrawable(data[position].AppIcon);
-            holder.ImgTitle.Text = data[position].DisplayName;
+            holder.TxtTitle.Text = data[position].DisplayName;
 
             try
             {
@@ -151,7 +151,7 @@ namespace BrisaTec
         public class ViewHolder : Java.Lang.Object
         {
             public ImageView ImgQueue { get; set; }
-            public TextView ImgTitle { get; set; }
+            public TextView TxtTitle { get; set; }
             public ImageView ImgQueueSelected { get; set; }
         }
     }

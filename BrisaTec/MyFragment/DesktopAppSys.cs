@@ -85,8 +85,8 @@ namespace BrisaTec.MyFragment
 					throw new System.ArgumentOutOfRangeException(nameof(resultCode));
 			}
 
-			var srcFile = data.Data;
-			var filePath = ImagePathHelper.getPath(this.Activity, srcFile);
+			var uri = data.Data;
+			var filePath = ImagePathHelper.getPath(this.Activity, uri);
 			if (string.IsNullOrEmpty(filePath) || !System.IO.File.Exists(filePath))
 			{
 				Toast.MakeText(this.Activity, "此图片异常，请选其它图片", ToastLength.Short).Show();

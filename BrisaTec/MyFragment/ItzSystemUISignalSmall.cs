@@ -21,7 +21,7 @@ namespace BrisaTec.MyFragment
         protected CheckBox chkPhotoSame;
         protected ImageView imageView;
 
-        protected View batteryLayout;
+        protected View signalLayout;
         protected GridView gvIcon;
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -36,22 +36,22 @@ namespace BrisaTec.MyFragment
                 return null;
             }
 
-            batteryLayout = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
+            signalLayout = inflater.Inflate(Resource.Layout.StatusbarGridView, container, false);
 
             // 初始化 GridView
-            gvIcon = batteryLayout.FindViewById<GridView>(Resource.Id.gvImageList);
+            gvIcon = signalLayout.FindViewById<GridView>(Resource.Id.gvImageList);
             gvIcon.ItemClick += OnGridView_ItemClicked;
 
             iconPath = rootPath + "/iMeihua/ItzTheme/com.android.systemui";
             GridView_Init();
 
-            chkPhotoEdit = batteryLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
+            chkPhotoEdit = signalLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
             chkPhotoEdit.Visibility = ViewStates.Gone;
 
-            chkPhotoSame = batteryLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoSame);
+            chkPhotoSame = signalLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoSame);
             chkPhotoSame.Visibility = ViewStates.Gone;
 
-            return batteryLayout;
+            return signalLayout;
         }
 
         public override void OnHiddenChanged(bool hidden)

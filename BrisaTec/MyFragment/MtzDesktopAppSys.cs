@@ -61,8 +61,8 @@ namespace BrisaTec.MyFragment
         {
             imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
 
-            string flagName = imageView.Tag.ToString();
-            targetFile = iconPath + "//" + flagName + ".png";
+            string iconName = imageView.Tag.ToString();
+            targetFile = iconPath + "//" + iconName + ".png";
 
             Intent photoPickerIntent = new Intent();
             photoPickerIntent.SetType("image/*");
@@ -72,12 +72,12 @@ namespace BrisaTec.MyFragment
 
         public override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
-            bool IsCancle = false;
+            bool resultSucceed = false;
 
             switch (resultCode)
             {
                 case Result.Ok:
-                    IsCancle = true;
+                    resultSucceed = true;
                     break;
                 case Result.Canceled:
                     break;
@@ -85,7 +85,7 @@ namespace BrisaTec.MyFragment
                     throw new ArgumentOutOfRangeException(nameof(resultCode));
             }
 
-            if (!IsCancle) return;
+            if (!resultSucceed) return;
 
             //获取所选照片path
             var uri = data.Data;
