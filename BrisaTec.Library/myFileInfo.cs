@@ -27,7 +27,7 @@ namespace BrisaTec.Library {
         }
 
         public static List<myFileInfo> getInfo( Context context, string xmlPath, string filePath, string dataType, string status ) {
-            List<myFileInfo> listData = new List<myFileInfo>(); ;
+            List<myFileInfo> listData = new List<myFileInfo>();
 
             Stream xmlStream = context.Assets.Open( xmlPath );
             XmlDocument xmlDoc = new XmlDocument();
@@ -56,7 +56,7 @@ namespace BrisaTec.Library {
         }
 
         public static List<myFileInfo> getInfo( Context context, string xmlPath, string filePath, string fileType ) {
-            List<myFileInfo> listData = new List<myFileInfo>(); ;
+            List<myFileInfo> listData = new List<myFileInfo>();
 
             Stream xmlStream = context.Assets.Open( xmlPath );
             XmlDocument xmlDoc = new XmlDocument();
@@ -83,7 +83,7 @@ namespace BrisaTec.Library {
             if( !File.Exists( xmlPath ) )
                 return null;
 
-            List<myFileInfo> listData = new List<myFileInfo>(); ;
+            List<myFileInfo> listData = new List<myFileInfo>();
 
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
@@ -105,7 +105,7 @@ namespace BrisaTec.Library {
         }
 
         public static List<myFileInfo> getInfo( string filePath ) {
-            List<myFileInfo> listData = new List<myFileInfo>(); ;
+            List<myFileInfo> listData = new List<myFileInfo>();
 
             string[] filelist = Directory.GetFiles( filePath, "*.png" );
             foreach( string file in filelist ) {

@@ -47,11 +47,11 @@ namespace BrisaTec.MyActivity
             tabPage1.Click += new System.EventHandler(onButtonClick);
             tabPage2 = FindViewById<View>(Resource.Id.tabPage2);
             tabPage2.Click += new System.EventHandler(onButtonClick);
-            tabText0 = (TextView)FindViewById<TextView>(Resource.Id.tabText0);
+            tabText0 = FindViewById<TextView>(Resource.Id.tabText0);
             tabText0.Text = "系统应用";
-            tabText1 = (TextView)FindViewById<TextView>(Resource.Id.tabText1);
+            tabText1 = FindViewById<TextView>(Resource.Id.tabText1);
             tabText1.Text = "用户应用";
-            tabText2 = (TextView)FindViewById<TextView>(Resource.Id.tabText2);
+            tabText2 = FindViewById<TextView>(Resource.Id.tabText2);
             tabText2.Text = "其它图标";
         }
 

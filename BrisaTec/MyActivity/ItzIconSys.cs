@@ -43,8 +43,7 @@ namespace BrisaTec.MyActivity
 
         private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
         {
-            View iView = e.View;
-            imageView = iView.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
+            imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
             string imageName = imageView.Tag.ToString();
             targetFile = itzPath + "/" + imageName + ".png";
 

@@ -238,7 +238,6 @@ namespace BrisaTec.MyActivity
 		private void onSelectFileClick(object sender, EventArgs e)
 		{
 			Button button = (Button)sender;
-			string ff = (string)button.Tag;
 			Intent intent = new Intent(this, typeof(FilePickerActivity));
 			//需要筛选文件传的参数
 			intent.PutExtra(".ttf", ".itz");

@@ -188,7 +188,6 @@ namespace BrisaTec.MyActivity
         private void onSelectFileClick(Object sender, EventArgs e)
         {
             Button thisButton = (Button)sender;
-            string fileType = (string)(thisButton.Tag);
             Intent intent = new Intent(this, typeof(FilePickerActivity));
             intent.PutExtra(".ttf", ".itz");
             intent.PutExtra("initial_directory", "/");
@@ -248,8 +247,7 @@ namespace BrisaTec.MyActivity
         {
             if (check)
             {
-                string result = itzPath + "/theme.xml";
-                if (!File.Exists(result))
+                if (!File.Exists(itzPath + "/theme.xml"))
                     return;
             }
             btnThemeInput.Enabled = false;

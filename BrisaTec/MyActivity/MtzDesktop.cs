@@ -256,8 +256,6 @@ namespace BrisaTec.MyActivity
         private void onOtherButtonClick(object sender, EventArgs e)
         {
             Button button = (Button)sender;
-            string sourceFile = string.Empty;
-            string targetFile = string.Empty;
             switch (button.Id)
             {
                 case Resource.Id.btnThemeBlank:

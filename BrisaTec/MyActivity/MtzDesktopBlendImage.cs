@@ -84,7 +84,7 @@ namespace BrisaTec.MyActivity {
         }
 
         protected string BlendImage_Read() {
-            string imageList = string.Empty; ;
+            string imageList = string.Empty;
             XmlDocument doc = new XmlDocument();
             doc.Load(xmlPath);
             XmlNode xmlNodes = doc.SelectSingleNode("IconTransform/IconFilters");
@@ -132,7 +132,6 @@ namespace BrisaTec.MyActivity {
 
                 //更改xml
                 BlendXml_Edit();
-                string mySource = string.Empty;
                 string myTarget = string.Empty;
                 string imageList = string.Empty;
                 for (int s = 0; s < fileList.Length; s++) {

@@ -32,8 +32,7 @@ namespace BrisaTec.MyActivity
 			SetContentView (Resource.Layout.StatusbarGridView);
 
 			iconPath=rootPath+"/iMeihua/MtzSystemUI/com.android.systemui/res/drawable-xxhdpi";
-			string filePath="Xiaomi/Statusbar.xml";
-			List<myFileInfo> lstItems=myFileInfo.getInfo(this,filePath,iconPath,"Statusbar");
+			List<myFileInfo> lstItems=myFileInfo.getInfo(this,"Xiaomi/Statusbar.xml",iconPath,"Statusbar");
 
 			GridView gridView=FindViewById<GridView> (Resource.Id.gvImageList);
 			gridView.Adapter = new ImageItemAdapter(this,Resource.Layout.StatusbarGridViewItem,lstItems,60,40);

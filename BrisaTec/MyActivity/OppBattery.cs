@@ -44,9 +44,9 @@ namespace BrisaTec.MyActivity
             tabPage0.Click += new System.EventHandler(onButtonClick);
             tabPage1 = FindViewById<View>(Resource.Id.tabPage1);
             tabPage1.Click += new System.EventHandler(onButtonClick);
-            tabText0 = (TextView)FindViewById<TextView>(Resource.Id.tabText0);
+            tabText0 = FindViewById<TextView>(Resource.Id.tabText0);
             tabText0.Text = "待机电量图标";
-            tabText1 = (TextView)FindViewById<TextView>(Resource.Id.tabText1);
+            tabText1 = FindViewById<TextView>(Resource.Id.tabText1);
             tabText1.Text = "充电电量图标";
         }
 

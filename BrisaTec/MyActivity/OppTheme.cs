@@ -183,7 +183,6 @@ namespace BrisaTec.MyActivity {
 
         private void onSelectFileClick(object sender, EventArgs e) {
             Button btn = (Button)sender;
-            string type = (string)btn.Tag;
             Intent intent = new Intent(this, typeof(FilePickerActivity));
             intent.PutExtra(".ttf", ".theme");
             intent.PutExtra("initial_directory", "/");

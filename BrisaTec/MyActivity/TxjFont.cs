@@ -34,8 +34,7 @@ namespace BrisaTec.MyActivity
 
 			SetContentView (Resource.Layout.TxjFont);
 			txjPath=rootPath+"/iMeihua/TxjFont";
-			Random num = new Random();
-			fontID=num.Next(100,9999).ToString();
+			fontID=new Random().Next(100,9999).ToString();
 
 			btnThemeInput=FindViewById<Button>(Resource.Id.btnThemeInput);
 			btnPreviewSmall=FindViewById<Button>(Resource.Id.btnPicture2);

@@ -60,8 +60,7 @@ namespace BrisaTec.MyFragment
 		private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
 		{
 			imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
-			var tag = imageView.Tag;
-			targetFile = iconPath + "/" + tag.ToString() + ".png";
+			targetFile = iconPath + "/" + imageView.Tag.ToString() + ".png";
 
 			Intent intent = new Intent();
 			intent.SetType("image/*");

@@ -43,7 +43,7 @@ namespace BrisaTec.MyFragment
 
 			iconPath = rootPath + "/iMeihua/OppTheme/com.android.systemui/res/drawable-xxhdpi";
 			List<myFileInfo> lstMyFileInfo = myFileInfo.getInfo(this.Activity, "OPPO/Signal.xml", iconPath, "wifi");
-			gvIcon.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.StatusbarGridViewItem, lstMyFileInfo, 60, 40); ;
+			gvIcon.Adapter = new ImageItemAdapter(this.Activity, Resource.Layout.StatusbarGridViewItem, lstMyFileInfo, 60, 40);
 
 			chkPhotoEdit = signalLayout.FindViewById<CheckBox>(Resource.Id.chkPhotoEdit);
 			chkPhotoEdit.Visibility = ViewStates.Gone;
@@ -57,8 +57,7 @@ namespace BrisaTec.MyFragment
 		private void OnGridView_ItemClicked(object sender, AdapterView.ItemClickEventArgs e)
 		{
 			imageView = e.View.FindViewById<ImageView>(Resource.Id.myGridViewItemImg);
-			var tag = imageView.Tag;
-			targetFile = iconPath + "/" + tag.ToString() + ".png";
+			targetFile = iconPath + "/" + imageView.Tag.ToString() + ".png";
 
 			Intent intent = new Intent();
 			intent.SetType("image/*");
