@@ -27,7 +27,7 @@ namespace BrisaTec.FilePicker
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.filepicker_mainactivity);
 
-            fileTypes = Intent.GetStringExtra(".ttf").Split('|');
+            fileTypes = Intent.GetStringExtra("file_types").Split('|');
             mode = Intent.GetIntExtra("mode", 0);
 
             directoryInfo = FindViewById<TextView>(Resource.Id.directoryInfo);

@@ -270,7 +270,7 @@ namespace BrisaTec.MyActivity
             string fileExt = (string)btn.Tag;
 
             Intent intent = new Intent(this, typeof(FilePickerActivity));
-            intent.PutExtra(".ttf", fileExt);
+            intent.PutExtra("file_types", fileExt);
             intent.PutExtra("initial_directory", @"/");
             StartActivityForResult(intent, btn.Id);
         }

@@ -252,7 +252,7 @@ namespace BrisaTec.MyActivity
             string filetype = ".hwt";
 
             var filterIntent = new Android.Content.Intent(this, typeof(FilePickerActivity));
-            filterIntent.PutExtra(".ttf", filetype);
+            filterIntent.PutExtra("file_types", filetype);
             filterIntent.PutExtra("initial_directory", "/");
 
             Button s = (Button)sender; 

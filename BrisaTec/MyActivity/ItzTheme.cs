@@ -240,7 +240,7 @@ namespace BrisaTec.MyActivity
 			Button button = (Button)sender;
 			Intent intent = new Intent(this, typeof(FilePickerActivity));
 			//需要筛选文件传的参数
-			intent.PutExtra(".ttf", ".itz");
+			intent.PutExtra("file_types", ".itz");
 			intent.PutExtra("initial_directory", "/");
 			StartActivityForResult(intent, button.Id);
 		}

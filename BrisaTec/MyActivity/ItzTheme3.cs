@@ -189,7 +189,7 @@ namespace BrisaTec.MyActivity
         {
             Button thisButton = (Button)sender;
             Intent intent = new Intent(this, typeof(FilePickerActivity));
-            intent.PutExtra(".ttf", ".itz");
+            intent.PutExtra("file_types", ".itz");
             intent.PutExtra("initial_directory", "/");
             StartActivityForResult(intent, thisButton.Id);
         }

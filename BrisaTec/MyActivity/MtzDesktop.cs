@@ -248,7 +248,7 @@ namespace BrisaTec.MyActivity
             Button button = (Button)sender;
             string ext = (string)button.Tag;
             Intent intent = new Intent(this, typeof(FilePickerActivity));
-            intent.PutExtra(".ttf", ext);  //make sure file filter
+            intent.PutExtra("file_types", ext);  //make sure file filter
             intent.PutExtra("initial_directory", "/");
             StartActivityForResult(intent, button.Id);
         }

@@ -49,7 +49,7 @@ namespace BrisaTec.MyActivity {
 
         private void OnPickManyClicked(object sender, EventArgs args) {
             Intent intent = new Intent(this, typeof(FilePickerActivity));
-            intent.PutExtra(".ttf", ".jpg|.png");
+            intent.PutExtra("file_types", ".jpg|.png");
             intent.PutExtra("initial_directory", "/");
             intent.PutExtra("mode", 2);
             StartActivityForResult(intent, 100);

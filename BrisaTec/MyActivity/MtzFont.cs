@@ -227,7 +227,7 @@ namespace BrisaTec.MyActivity
             Button btn = (Button)sender;
             string filter = (string)btn.Tag;
             Intent intent = new Intent(this, typeof(FilePickerActivity));
-            intent.PutExtra(".ttf", filter);
+            intent.PutExtra("file_types", filter);
             intent.PutExtra("initial_directory", "/");
             StartActivityForResult(intent, btn.Id);
         }

@@ -300,7 +300,7 @@ namespace BrisaTec.MyActivity
             string filter = (string)button.Tag;
             Intent intent = new Intent(this, typeof(FilePickerActivity));
             //需要筛选文件传的参数
-            intent.PutExtra(".ttf", filter);
+            intent.PutExtra("file_types", filter);
             intent.PutExtra("initial_directory", "/");
             StartActivityForResult(intent, button.Id);
         }

@@ -184,7 +184,7 @@ namespace BrisaTec.MyActivity {
         private void onSelectFileClick(object sender, EventArgs e) {
             Button btn = (Button)sender;
             Intent intent = new Intent(this, typeof(FilePickerActivity));
-            intent.PutExtra(".ttf", ".theme");
+            intent.PutExtra("file_types", ".theme");
             intent.PutExtra("initial_directory", "/");
             StartActivityForResult(intent, btn.Id);
         }

@@ -48,7 +48,7 @@ namespace BrisaTec.MyActivity
 		{
 			Button btn=(Button)sender;
 			Intent intent=new Intent(this,typeof(FilePickerActivity));
-			intent.PutExtra(".ttf",".null");
+			intent.PutExtra("file_types",".null");
 			intent.PutExtra("initial_directory","/");
 			intent.PutExtra("mode",2);
 			StartActivityForResult(intent,btn.Id);

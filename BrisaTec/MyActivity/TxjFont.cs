@@ -187,7 +187,7 @@ namespace BrisaTec.MyActivity
 			Button btn=(Button)sender;
 			string fileExt=(string)btn.Tag;
 			Intent intent=new Intent(this,typeof(FilePickerActivity));
-			intent.PutExtra(".ttf",fileExt);
+			intent.PutExtra("file_types",fileExt);
 			intent.PutExtra("initial_directory","/");
 
 			StartActivityForResult(intent,btn.Id);
