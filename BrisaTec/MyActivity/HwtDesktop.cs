@@ -154,7 +154,7 @@ namespace BrisaTec.MyActivity
 
                 RunOnUiThread(() => Toast.MakeText(this, toastText, ToastLength.Long).Show());
 
-                RunOnUiThread(() => dialog.Hide());
+                RunOnUiThread(() => dialog.Dismiss());
             })).Start();
         }
 
@@ -223,7 +223,7 @@ namespace BrisaTec.MyActivity
 
                 RunOnUiThread(() => Toast.MakeText(this, result == "OK" ? "成功保存在" + targetPath : "错误：" + result, ToastLength.Long).Show());
 
-                RunOnUiThread(() => dialog.Hide());
+                RunOnUiThread(() => dialog.Dismiss());
             })).Start();
         }
 
@@ -260,7 +260,7 @@ namespace BrisaTec.MyActivity
 
                 RunOnUiThread(() => Toast.MakeText(this, result == "OK" ? "主题导入完毕" : "错误：" + result, ToastLength.Long).Show());
 
-                RunOnUiThread(() => dialog.Hide());
+                RunOnUiThread(() => dialog.Dismiss());
             })).Start();
         }
 

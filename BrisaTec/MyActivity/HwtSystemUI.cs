@@ -131,7 +131,7 @@ namespace BrisaTec.MyActivity
 					Toast.MakeText(this, toastText, ToastLength.Long).Show();
 				});
 
-				RunOnUiThread(() => progressDialog.Hide());
+				RunOnUiThread(() => progressDialog.Dismiss());
 			})).Start();			
 		}
 		
@@ -204,7 +204,7 @@ namespace BrisaTec.MyActivity
 					Toast.MakeText(this, result == "OK" ? "成功保存在" + targetPath : "错误：" + result, ToastLength.Long).Show();
 				});
 
-				RunOnUiThread(() => progressDialog.Hide());
+				RunOnUiThread(() => progressDialog.Dismiss());
 
 			})).Start();			
 		}
@@ -243,7 +243,7 @@ namespace BrisaTec.MyActivity
 					Toast.MakeText(this, result == "OK" ? "主题导入完毕" : "错误：" + result, ToastLength.Long).Show();
 				});
 				
-				RunOnUiThread(() => progressDialog.Hide());
+				RunOnUiThread(() => progressDialog.Dismiss());
 			})).Start();
         }
 		

@@ -68,7 +68,7 @@ namespace BrisaTec.MyActivity {
                     adapter.AddAll(InstalledApps);
 
                 });
-                RunOnUiThread(() => pd.Hide());
+                RunOnUiThread(() => pd.Dismiss());
             });
 
 

@@ -100,7 +100,7 @@ namespace BrisaTec.MyActivity
             {
                 FileHelper.Copy_Folder(itzPath, targetFile);
 
-                RunOnUiThread(() => { progressDialog.Hide(); });
+                RunOnUiThread(() => { progressDialog.Dismiss(); });
                 //关闭进度条
                 RunOnUiThread(() =>
                 {
@@ -199,7 +199,7 @@ namespace BrisaTec.MyActivity
                     }
                 }
 
-                RunOnUiThread(() => { progressDialog.Hide(); });
+                RunOnUiThread(() => { progressDialog.Dismiss(); });
                 //关闭进度条
 
                 //判断

@@ -78,7 +78,7 @@ namespace BrisaTec.MyActivity
             Task.Run(() =>
             {
                 FileHelper.Copy_Folder(itzPath, targetFile);
-                RunOnUiThread(() => progressDialog.Hide());
+                RunOnUiThread(() => progressDialog.Dismiss());
                 RunOnUiThread(() => Toast.MakeText(this, "成功保存在" + targetPath, ToastLength.Long).Show());
             });
         }
@@ -162,7 +162,7 @@ namespace BrisaTec.MyActivity
                         result = "不是3.x主题。";
                     }
                 }
-                RunOnUiThread(() => progressDialog.Hide());
+                RunOnUiThread(() => progressDialog.Dismiss());
                 if (string.IsNullOrEmpty(result) || result == "OK")
                 {
                     RunOnUiThread(() => Toast.MakeText(this, "主题导入完毕", ToastLength.Long).Show());

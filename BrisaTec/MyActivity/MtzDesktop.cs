@@ -138,7 +138,7 @@ namespace BrisaTec.MyActivity
             {
                 FileHelper.Copy_File(sourceFile, targetFile);
                 RunOnUiThread(() => { Toast.MakeText(this, toastText, ToastLength.Long).Show(); });
-                RunOnUiThread(() => { progressDialog.Hide(); });
+                RunOnUiThread(() => { progressDialog.Dismiss(); });
             })).Start();
         }
 
@@ -205,7 +205,7 @@ namespace BrisaTec.MyActivity
                     result = FileHelper.DotNetCompress(mtzPath, targetFile);
                 }
                 RunOnUiThread(() => { Toast.MakeText(this, result == "OK" ? "成功保存在" + targetPath : "错误：" + result, ToastLength.Long).Show(); });
-                RunOnUiThread(() => { progressDialog.Hide(); });
+                RunOnUiThread(() => { progressDialog.Dismiss(); });
             })).Start();
         }
 
@@ -239,7 +239,7 @@ namespace BrisaTec.MyActivity
                     }
                 }
                 RunOnUiThread(() => { Toast.MakeText(this, result == "OK" ? "主题导入完毕" : "错误：" + result, ToastLength.Long).Show(); });
-                RunOnUiThread(() => { progressDialog.Hide(); });
+                RunOnUiThread(() => { progressDialog.Dismiss(); });
             })).Start();
         }
 

@@ -91,7 +91,7 @@ namespace BrisaTec.MyActivity
             {
                 FileHelper.DotNetCompress(mtzPath, targetFile);
                 RunOnUiThread(() => { Toast.MakeText(this, "成功保存在" + targetPath, ToastLength.Long).Show(); });
-                RunOnUiThread(() => { progressDialog.Hide(); });
+                RunOnUiThread(() => { progressDialog.Dismiss(); });
             })).Start();
         }
 
@@ -121,7 +121,7 @@ namespace BrisaTec.MyActivity
             {
                 FileHelper.Copy_File(sourceFile, targetFile);
                 RunOnUiThread(() => { Toast.MakeText(this, toastText, ToastLength.Long).Show(); });
-                RunOnUiThread(() => { progressDialog.Hide(); });
+                RunOnUiThread(() => { progressDialog.Dismiss(); });
             })).Start();
         }
         

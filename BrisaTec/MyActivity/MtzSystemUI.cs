@@ -147,7 +147,7 @@ namespace BrisaTec.MyActivity
                 {
                     Toast.MakeText(this, toastText, ToastLength.Long).Show();
                 });
-                RunOnUiThread(() => { progressDialog.Hide(); });
+                RunOnUiThread(() => { progressDialog.Dismiss(); });
                 //关闭进度条
             });
         }
@@ -218,7 +218,7 @@ namespace BrisaTec.MyActivity
 
 
                 //在主线程中显示数据
-                RunOnUiThread(() => { progressDialog.Hide(); enableControls(false); });
+                RunOnUiThread(() => { progressDialog.Dismiss(); enableControls(false); });
                 //关闭进度条
 
                 //判断
@@ -265,7 +265,7 @@ namespace BrisaTec.MyActivity
 
                 RunOnUiThread(() =>
                 {
-                    progressDialog.Hide();
+                    progressDialog.Dismiss();
                 });
                 //导入完毕
                 //判断

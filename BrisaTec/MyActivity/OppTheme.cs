@@ -85,7 +85,7 @@ namespace BrisaTec.MyActivity {
                 result = FileHelper.Compress(sourcePath, "Java");
 
                 result = FileHelper.JavaCompress(oppPath, targetFile);
-                RunOnUiThread(() => { pd.Hide(); enableControls(false); });
+                RunOnUiThread(() => { pd.Dismiss(); enableControls(false); });
                 if (result == "OK") {
                     RunOnUiThread(() => Toast.MakeText(this, $"成功保存在{targetPath}", ToastLength.Long).Show());
                 }
@@ -158,7 +158,7 @@ namespace BrisaTec.MyActivity {
                     sourcePath = oppPath + "/wallpaper";
                     result = FileHelper.DeCompress(sourcePath);
                 }
-                RunOnUiThread(() => pd.Hide());
+                RunOnUiThread(() => pd.Dismiss());
                 if (string.IsNullOrEmpty(result) || result == "OK") {
                     RunOnUiThread(() => Toast.MakeText(this, "主题导入完毕", ToastLength.Long).Show());
                     RunOnUiThread(() => enableControls(false));

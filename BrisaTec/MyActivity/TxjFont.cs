@@ -79,7 +79,7 @@ namespace BrisaTec.MyActivity
 					Toast.MakeText(this,"成功，保存在"+targetPath,ToastLength.Long).Show();
 				});
 				this.RunOnUiThread(() => {
-					progressDialog.Hide();
+					progressDialog.Dismiss();
 				});
 			}).Start();	
 
@@ -102,7 +102,7 @@ namespace BrisaTec.MyActivity
 					Toast.MakeText(this,toastText,ToastLength.Long).Show();
 				});
 				this.RunOnUiThread(() => {
-					progressDialog.Hide();
+					progressDialog.Dismiss();
 				});
 			}).Start();	
 		}

@@ -208,6 +208,8 @@ namespace Android.App
                 Host.OpenDialog = null;
         }
 
+        public void Dismiss() => Hide();
+
         /// <summary>The person presses a button of the dialog.</summary>
         public void Press(string text)
         {
