@@ -64,7 +64,6 @@ namespace BrisaTec.MyActivity
             if (userInputTitle.Length < 1)
             {
                 Toast.MakeText(this, "请填写字体名称", ToastLength.Long).Show();
-                btnThemeCreate.Enabled = false;
                 return;
             }
 
@@ -89,8 +88,8 @@ namespace BrisaTec.MyActivity
             ProgressDialog progressDialog = ProgressDialog.Show(this, "生成中", "正在生成字体，请稍候...", true);
             new Thread(new ThreadStart(delegate
             {
-                FileHelper.DotNetCompress(mtzPath, targetFile);
-                RunOnUiThread(() => { Toast.MakeText(this, "成功保存在" + targetPath, ToastLength.Long).Show(); });
+                string result = FileHelper.DotNetCompress(mtzPath, targetFile);
+                RunOnUiThread(() => { Toast.MakeText(this, result == "OK" ? "成功保存在" + targetPath : "错误：" + result, ToastLength.Long).Show(); });
                 RunOnUiThread(() => { progressDialog.Dismiss(); });
             })).Start();
         }

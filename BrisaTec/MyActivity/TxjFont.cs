@@ -74,9 +74,9 @@ namespace BrisaTec.MyActivity
 
 			ProgressDialog progressDialog= Android.App.ProgressDialog.Show (this,"生成中","正在生成字体，请稍候...",true);
 			new Thread(delegate() {
-				FileHelper.DotNetCompress(txjPath,targetFile);
+				string result = FileHelper.DotNetCompress(txjPath,targetFile);
 				this.RunOnUiThread(() => {
-					Toast.MakeText(this,"成功，保存在"+targetPath,ToastLength.Long).Show();
+					Toast.MakeText(this,result == "OK" ? "成功，保存在"+targetPath : "错误："+result,ToastLength.Long).Show();
 				});
 				this.RunOnUiThread(() => {
 					progressDialog.Dismiss();

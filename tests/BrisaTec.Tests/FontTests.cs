@@ -30,7 +30,6 @@ namespace BrisaTec.Tests
             phone.Run("tap btnPicture1", "pick " + phone.File("big.png"), "tap btnPicture2", "pick " + phone.File("small.jpg"));
             Assert.Contains("请填写字体名称", phone.Run("type edtTitle ", "type edtAuthor 张三", "tap btnThemeCreate"));
             Assert.Empty(Directory.GetFiles(phone.Sdcard, "*" + ext));
-            Import();
             Assert.Contains("成功", phone.Run("type edtTitle 我的字体", "tap btnThemeCreate"));
             return phone.File("我的字体" + ext);
         }
@@ -80,6 +79,19 @@ namespace BrisaTec.Tests
             Assert.Equal("我的字体", xml.Element("name").Value);
             Assert.Equal("张三", xml.Element("author").Value);
             Assert.Equal(id + ".ttf", xml.Element("file").Value);
+        }
+
+        [Theory]
+        [InlineData("btnMainMtzFont")]
+        [InlineData("btnMainTxjFont")]
+        public void PackageThatCannotBeWrittenIsReportedAsAnError(string mainButton)
+        {
+            using var phone = new Phone();
+            File.WriteAllBytes(phone.File("a.ttf"), Font);
+            phone.Run(phone.File("a.ttf").Split('/').Where(d => d != "").Select(d => "item directoryList " + d).Prepend("tap btnThemeInput").Prepend("tap " + mainButton).ToArray());
+            string output = phone.Run("type edtTitle 无此目录/字体", "type edtAuthor 张三", "tap btnThemeCreate");
+            Assert.Contains("toast: 错误：", output);
+            Assert.DoesNotContain("成功", output);
         }
     }
 }
