@@ -88,7 +88,7 @@ namespace BrisaTec.MyActivity
 		{
             disableControls();
 
-            string themeTitle = DateTime.Now.ToString("Mddhhmm");
+            string themeTitle = DateTime.Now.ToString("MddHHmm");
 
             string targetPath = FileHelper.GetSavePath(this);
             string targetFile = targetPath + "/主题_" + themeTitle;
@@ -100,7 +100,7 @@ namespace BrisaTec.MyActivity
             {
                 FileHelper.Copy_Folder(itzPath, targetFile);
 
-                RunOnUiThread(() => { progressDialog.Dismiss(); });
+                RunOnUiThread(() => { progressDialog.Dismiss(); enableControls(false); });
                 //关闭进度条
                 RunOnUiThread(() =>
                 {
@@ -185,6 +185,8 @@ namespace BrisaTec.MyActivity
 
             Task.Run(() =>
             {
+                //清除上次导入出错留下的文件
+                FileHelper.Directory_Delete(itzPath);
                 string strResult = FileHelper.DeCompress(sourceFile, itzPath);
                 if (strResult == "OK")
                 {
@@ -217,7 +219,7 @@ namespace BrisaTec.MyActivity
                     {
                         Toast.MakeText(this, "导入出错：" + strResult, ToastLength.Long).Show();
                     });
-                    RunOnUiThread(() => { disableControls(); });
+                    RunOnUiThread(() => { disableControls(); btnThemeInput.Enabled = true; });
                 }
             });
         }

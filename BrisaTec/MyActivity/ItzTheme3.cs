@@ -70,7 +70,7 @@ namespace BrisaTec.MyActivity
             disableControls();
             // 不能使用//\\:*?|<>" 特殊字符，在Vivo手机上可能会出问题。
             // 不能使用 特殊字符\/:*?"<>|所有空格 ，在Vivo手机上可能会出问题。
-            String themeTitle = DateTime.Now.ToString("Mddhhmm");
+            String themeTitle = DateTime.Now.ToString("MddHHmm");
             String targetPath = FileHelper.GetSavePath(this);
             String targetFile = targetPath + "/主题_" + themeTitle;
             ProgressDialog progressDialog = ProgressDialog.Show(this, "生成中", "正在导出主题，请稍候...", true);
@@ -78,7 +78,7 @@ namespace BrisaTec.MyActivity
             Task.Run(() =>
             {
                 FileHelper.Copy_Folder(itzPath, targetFile);
-                RunOnUiThread(() => progressDialog.Dismiss());
+                RunOnUiThread(() => { progressDialog.Dismiss(); enableControls(false); });
                 RunOnUiThread(() => Toast.MakeText(this, "成功保存在" + targetPath, ToastLength.Long).Show());
             });
         }
@@ -150,7 +150,8 @@ namespace BrisaTec.MyActivity
             ProgressDialog progressDialog = ProgressDialog.Show(this, "导入中", "正在解压主题，请稍候...", true);
             Task.Run(() =>
             {
-                // 导入主题
+                // 导入主题，先清除上次导入出错留下的文件
+                FileHelper.Directory_Delete(itzPath);
                 string result = FileHelper.DeCompress(sourceFile, itzPath);
                 if (result == "OK")
                 {
@@ -171,7 +172,7 @@ namespace BrisaTec.MyActivity
                 else
                 {
                     RunOnUiThread(() => Toast.MakeText(this, "导入出错：" + result, ToastLength.Long).Show());
-                    RunOnUiThread(() => disableControls());
+                    RunOnUiThread(() => { disableControls(); btnThemeInput.Enabled = true; });
                 }
             });
         }

@@ -41,6 +41,7 @@ namespace BrisaTec.Tests
                 "tap btnSystemIcon", "item gvImageList 图标遮罩", "pick " + icon, "back",
                 "tap btnStabusInput", "item gvImageList 耳机", "pick " + bar, "back",
                 "tap btnPicture1", "pick " + wall, "tap btnThemeCreate");
+            Assert.Contains("btnUserAppIcon Button \"应用图标\"\n", phone.Screen());
             string dir = Exported(phone);
             foreach (var f in new[] { "theme.xml", "appicons/com.android.mms.png", "appicons/com.android.camera.png", "launcher/icon_mask.png",
                 "com.android.systemui/stat_sys_alarm_color.png", "com.android.systemui/stat_sys_headset_white.png",
@@ -73,6 +74,7 @@ namespace BrisaTec.Tests
             phone.Run("tap btnIconInput", "item gvImageList 相机", "pick " + icon,
                 "tap tabPage1", "item gvImageList 微信", "pick " + icon,
                 "tap tabPage2", "item gvImageList 图标遮罩", "pick " + icon, "back", "tap btnThemeCreate");
+            Assert.Contains("btnIconInput Button \"图标\"\n", phone.Screen());
             string dir = Exported(phone);
             foreach (var f in new[] { "icons/com.android.mms.png", "icons/com.android.camera.png", "icons/com.tencent.mm.png", "launcher/icon_mask.png",
                 "com.android.systemui/stat_sys_alarm_color.png" })
@@ -86,6 +88,7 @@ namespace BrisaTec.Tests
             phone.Run("tap btnMainItzTheme");
             Assert.Contains("这是3.x主题。", Import(phone, Itz(phone, "new.itz", "icons")));
             Assert.Contains("btnUserAppIcon Button \"应用图标\" [off]", phone.Screen());
+            Assert.Contains("主题导入完毕", Import(phone, Itz(phone, "old.itz", "appicons")));
         }
 
         [Fact]
@@ -96,6 +99,8 @@ namespace BrisaTec.Tests
                 "item gridGallery 微信", "tap btnGalleryOk", "back", "back");
             Assert.Contains("不是3.x主题。", Import(phone, Itz(phone, "old.itz", "appicons")));
             Assert.Contains("btnIconInput Button \"图标\" [off]", phone.Screen());
+            Assert.Contains("主题导入完毕", Import(phone, Itz(phone, "new.itz", "icons")));
+            Assert.False(Directory.Exists(phone.File("iMeihua/ItzTheme/appicons")));
         }
     }
 }
