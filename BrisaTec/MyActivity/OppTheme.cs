@@ -68,7 +68,7 @@ namespace BrisaTec.MyActivity {
 
         private void onCreateClick(object sender, EventArgs e) {
             this.disableControls();
-            string targetTime = DateTime.Now.ToString("Mddhhmm");
+            string targetTime = DateTime.Now.ToString("MddHHmm");
             string targetPath = FileHelper.GetSavePath(this);
             string targetFile = targetPath + "/主题_" + targetTime + ".theme";
             disableControls();
@@ -78,13 +78,17 @@ namespace BrisaTec.MyActivity {
                 string sourcePath = oppPath + "/icons";
                 string result = FileHelper.Compress(sourcePath, "Java");
                 sourcePath = oppPath + "/com.oppo.launcher";
-                result = FileHelper.Compress(sourcePath, "Java");
+                if (string.IsNullOrEmpty(result) || result == "OK")
+                    result = FileHelper.Compress(sourcePath, "Java");
                 sourcePath = oppPath + "/com.android.systemui";
-                result = FileHelper.Compress(sourcePath, "Java");
+                if (string.IsNullOrEmpty(result) || result == "OK")
+                    result = FileHelper.Compress(sourcePath, "Java");
                 sourcePath = oppPath + "/wallpaper";
-                result = FileHelper.Compress(sourcePath, "Java");
+                if (string.IsNullOrEmpty(result) || result == "OK")
+                    result = FileHelper.Compress(sourcePath, "Java");
 
-                result = FileHelper.JavaCompress(oppPath, targetFile);
+                if (string.IsNullOrEmpty(result) || result == "OK")
+                    result = FileHelper.JavaCompress(oppPath, targetFile);
                 RunOnUiThread(() => { pd.Dismiss(); enableControls(false); });
                 if (result == "OK") {
                     RunOnUiThread(() => Toast.MakeText(this, $"成功保存在{targetPath}", ToastLength.Long).Show());
@@ -147,16 +151,21 @@ namespace BrisaTec.MyActivity {
         private void Theme_Unzip(string sourceFile) {
             ProgressDialog pd = ProgressDialog.Show(this, "导入中", "正在解压主题，请稍候...", true);
             Task.Run(() => {
+                //清除上次导入出错留下的文件
+                FileHelper.Directory_Delete(oppPath);
                 string result = FileHelper.DeCompress(sourceFile, oppPath);
                 if (result == "OK") {
                     string sourcePath = oppPath + "/icons";
                     result = FileHelper.DeCompress(sourcePath);
                     sourcePath = oppPath + "/com.oppo.launcher";
-                    result = FileHelper.DeCompress(sourcePath);
+                    if (string.IsNullOrEmpty(result) || result == "OK")
+                        result = FileHelper.DeCompress(sourcePath);
                     sourcePath = oppPath + "/com.android.systemui";
-                    result = FileHelper.DeCompress(sourcePath);
+                    if (string.IsNullOrEmpty(result) || result == "OK")
+                        result = FileHelper.DeCompress(sourcePath);
                     sourcePath = oppPath + "/wallpaper";
-                    result = FileHelper.DeCompress(sourcePath);
+                    if (string.IsNullOrEmpty(result) || result == "OK")
+                        result = FileHelper.DeCompress(sourcePath);
                 }
                 RunOnUiThread(() => pd.Dismiss());
                 if (string.IsNullOrEmpty(result) || result == "OK") {
@@ -166,7 +175,7 @@ namespace BrisaTec.MyActivity {
                 else {
 
                     RunOnUiThread(() => this.tvInfo.Text = $"错误：{result}");
-                    RunOnUiThread(() => disableControls());
+                    RunOnUiThread(() => { disableControls(); btnThemeInput.Enabled = true; });
                 }
             });
         }

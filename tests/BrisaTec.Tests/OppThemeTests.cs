@@ -19,11 +19,10 @@ namespace BrisaTec.Tests
             return stream.ToArray();
         }
 
-        // A .theme with its four inner packages, imported through the file picker from the phone's storage.
-        static Phone Imported()
+        // A .theme with its four inner packages (the one named damaged is not a zip), imported through the file picker from the phone's storage.
+        static string Import(Phone phone, string name, string damaged = null)
         {
-            var phone = new Phone();
-            string theme = phone.File("Download/my.theme");
+            string theme = phone.File("Download/" + name);
             Directory.CreateDirectory(Path.GetDirectoryName(theme));
             using (var zip = ZipFile.Open(theme, ZipArchiveMode.Create))
             {
@@ -32,10 +31,17 @@ namespace BrisaTec.Tests
                 foreach (var (part, file) in new[] { ("icons", "com.android.mms.png"), ("com.oppo.launcher", "iconbg.png"),
                     ("com.android.systemui", "stat_sys_alarm.png"), ("wallpaper", "oppo_default_wallpaper.jpg") })
                     using (var s = zip.CreateEntry(part).Open())
-                        s.Write(Zip(Res + file));
+                        s.Write(part == damaged ? new byte[] { 1, 2, 3 } : Zip(Res + file));
             }
-            phone.Run("tap btnMainOppTheme", "tap btnThemeInput");
-            Assert.Contains("toast: 主题导入完毕", phone.Run(theme.Split('/').Where(d => d.Length > 0).Select(d => "item directoryList " + d).ToArray()));
+            phone.Run("tap btnThemeInput");
+            return phone.Run(theme.Split('/').Where(d => d.Length > 0).Select(d => "item directoryList " + d).ToArray());
+        }
+
+        static Phone Imported()
+        {
+            var phone = new Phone();
+            phone.Run("tap btnMainOppTheme");
+            Assert.Contains("toast: 主题导入完毕", Import(phone, "my.theme"));
             return phone;
         }
 
@@ -66,6 +72,16 @@ namespace BrisaTec.Tests
             Assert.Equal(new[] { Res + "folder_icon_bg.png", Res + "iconbg.png" }, Inner(package, "com.oppo.launcher").OrderBy(e => e));
             Assert.Equal(new[] { Res + "oppo_default_wallpaper.jpg" }, Inner(package, "wallpaper"));
             Assert.Equal(new[] { Res + "stat_sys_alarm.png" }, Inner(package, "com.android.systemui"));
+        }
+
+        [Fact]
+        public void DamagedInnerPackageIsReportedAndAnotherThemeCanBeImported()
+        {
+            using var phone = new Phone();
+            phone.Run("tap btnMainOppTheme");
+            Assert.DoesNotContain("完毕", Import(phone, "bad.theme", "icons"));
+            Assert.Contains("tvInfo TextView \"错误：", phone.Screen());
+            Assert.Contains("toast: 主题导入完毕", Import(phone, "my.theme"));
         }
 
         [Fact]
