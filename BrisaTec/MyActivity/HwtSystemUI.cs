@@ -333,7 +333,7 @@ namespace BrisaTec.MyActivity
         {
             if (Keycode.Back == keyCode)
             {
-                StartActivity(typeof(MainActivity));
+                Finish();
                 return true;
             }
             return base.OnKeyDown(keyCode, e);

@@ -323,7 +323,7 @@ namespace BrisaTec.MyActivity
         {
             if (keyCode == Keycode.Back)
             {
-                this.StartActivity(typeof(MainActivity));
+                this.Finish();
                 return true;
             }
             return base.OnKeyDown(keyCode, e);

@@ -389,7 +389,7 @@ namespace BrisaTec.MyActivity
         {
             if (keyCode == Keycode.Back)
             {
-                StartActivity(typeof(MainActivity));
+                Finish();
                 return true;
             }
 

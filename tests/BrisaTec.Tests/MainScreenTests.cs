@@ -21,6 +21,7 @@ namespace BrisaTec.Tests
                     phone.Run("back");
                 Assert.Contains("(MainActivity)", phone.Screen());
             }
+            Assert.Single(Android.Runtime.Host.Stack);
             Assert.False(phone.Driver.Ended);
         }
 
