@@ -204,6 +204,7 @@ namespace BrisaTec.MyActivity
                 {
                     if (!File.Exists(targetFile))
                     {
+                        RunOnUiThread(() => dialog.Dismiss());
                         return;
                     }
 

@@ -184,6 +184,7 @@ namespace BrisaTec.MyActivity
 				{
 					if (!System.IO.File.Exists(targetFile))
 					{
+						RunOnUiThread(() => progressDialog.Dismiss());
 						return;
 					}
 

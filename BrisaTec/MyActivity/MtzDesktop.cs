@@ -190,6 +190,7 @@ namespace BrisaTec.MyActivity
                 {
                     if (!File.Exists(targetFile))
                     {
+                        RunOnUiThread(() => { progressDialog.Dismiss(); });
                         return;
                     }
                     FileHelper.Directory_Delete(sourceFile);

@@ -214,7 +214,8 @@ namespace BrisaTec.MyActivity
 
 
                 targetFile = targetPath + @"/" + themeTitle + ".mtz";
-                strResult = FileHelper.DotNetCompress(mtzPath, targetFile);
+                if (string.IsNullOrEmpty(strResult) || strResult == "OK")
+                    strResult = FileHelper.DotNetCompress(mtzPath, targetFile);
 
 
                 //在主线程中显示数据
