@@ -15,6 +15,7 @@ namespace BrisaTec
     public class MainActivity : Activity
     {
         protected bool isUpdate;
+        protected Task updateCheck;
         protected Button btnMainMtzFont, btnMainMtzSystemUI, btnMainHwtSystemUI, btnMainTxjFont, btnMainItzTheme, btnMainItzTheme3, btnMainOppTheme, btnMainAbout,
             btnMainSetting, btnMainHwtDesktop, btnMainMtzDesktop;
 
@@ -103,7 +104,7 @@ namespace BrisaTec
         }
 
         protected string imeihuaPath = string.Empty;
-        protected override void OnStart()
+        protected override async void OnStart()
         {
             base.OnStart();
             bool isAllOK = true;
@@ -153,8 +154,9 @@ namespace BrisaTec
                 }
             }
 
-            /*是否检查升级了*/
-            if (isUpdate)
+            /*是否检查升级了，等检查完再看（那时本界面可能已退出）*/
+            await updateCheck;
+            if (isUpdate && !IsFinishing)
             {
                 //升级
                 new AlertDialog.Builder(this).SetTitle("升级提示").SetMessage("发现新版本，到官网下载吗？").
@@ -193,7 +195,7 @@ namespace BrisaTec
         private void UpdateCheck()
         {
             var versionName = this.PackageManager.GetPackageInfo(this.PackageName, 0).VersionName;
-            Task.Run(() =>
+            updateCheck = Task.Run(() =>
             {
                 CheckUpdate checkUpdate = new CheckUpdate()
                 {

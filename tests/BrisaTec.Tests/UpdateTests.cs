@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Threading;
 using BrisaTec.Library;
 using Xunit;
 
@@ -37,18 +36,13 @@ namespace BrisaTec.Tests
     public class UpdateTests
     {
         [Fact]
-        public void NewerVersionPromptsOnReturnAndOpensTheSite()
+        public void NewerVersionPromptsAtLaunchAndOnReturnAndOpensTheSite()
         {
             using var site = new UpdateSite("9.9");
             using var phone = new Phone();
-            string shown = "";
-            for (int i = 0; i < 50 && !shown.Contains("dialog: 升级提示 / 发现新版本，到官网下载吗？"); i++)
-            {
-                Thread.Sleep(100);
-                shown = phone.Run("tap btnMainAbout", "back", "screen");
-            }
-            Assert.Contains("dialog: 升级提示 / 发现新版本，到官网下载吗？", shown);
+            Assert.Contains("dialog: 升级提示 / 发现新版本，到官网下载吗？", phone.Screen());
             Assert.Contains("browser: http://www.beautify.example/brisatec/index.aspx", phone.Run("dialog 是"));
+            Assert.Contains("dialog: 升级提示 / 发现新版本，到官网下载吗？", phone.Run("tap btnMainAbout", "back", "screen"));
         }
 
         static int Check(string nowVersion)
