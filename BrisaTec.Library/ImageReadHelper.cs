@@ -39,7 +39,7 @@ namespace BrisaTec.Library {
             Bitmap unscaledBitmap = await BitmapFactory.DecodeFileAsync( filePath , options );
 
             Bitmap scaledBitmap = unscaledBitmap;
-            if( !string.IsNullOrEmpty( scalingLogic ) ) {
+            if( !string.IsNullOrEmpty( scalingLogic ) && unscaledBitmap != null ) {
                 scaledBitmap = createScaledBitmap( unscaledBitmap , dstWidth , dstHeight , scalingLogic );
             }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Numerics;
 using System.Xml;
 using Android.Content;
 
@@ -169,10 +170,10 @@ namespace BrisaTec.Library {
                         s2 += arr2[ j ];
                         j++;
                     }
-                    if( int.Parse( s1 ) > int.Parse( s2 ) ) {
+                    if( BigInteger.Parse( s1 ) > BigInteger.Parse( s2 ) ) {
                         return 1;
                     }
-                    if( int.Parse( s1 ) < int.Parse( s2 ) ) {
+                    if( BigInteger.Parse( s1 ) < BigInteger.Parse( s2 ) ) {
                         return -1;
                     }
                 } else {

@@ -120,15 +120,26 @@ namespace BrisaTec.Tests
         }
     }
 
+    public class ImageReadHelperTests
+    {
+        [Fact]
+        public void LoadBitmapOfAFileThatIsNoPictureGivesNothingToScale()
+        {
+            using var phone = new Phone();
+            File.WriteAllText(phone.File("not.png"), "x");
+            Assert.Null(ImageReadHelper.LoadBitmap(phone.File("not.png"), 80, 80, "CROP").Result);
+        }
+    }
+
     public class MyFileInfoTests
     {
         [Fact]
         public void ListsSortNumbersNaturally()
         {
             using var phone = new Phone();
-            foreach (var name in new[] { "icon10", "icon2", "b", "icon1" })
+            foreach (var name in new[] { "icon10", "icon20231212123456", "icon2", "b", "icon1" })
                 phone.Picture("icons/" + name + ".png", 4, 4);
-            Assert.Equal(new[] { "b", "icon1", "icon2", "icon10" }, myFileInfo.getInfo(phone.File("icons")).Select(i => i.Name));
+            Assert.Equal(new[] { "b", "icon1", "icon2", "icon10", "icon20231212123456" }, myFileInfo.getInfo(phone.File("icons")).Select(i => i.Name));
             File.WriteAllText(phone.File("list.xml"), "<Data><AppUser><item Name=\"icon10\" ID=\"com.ten\"/><item Name=\"icon2\" ID=\"com.two\"/></AppUser></Data>");
             var list = myFileInfo.getInfo(phone.File("list.xml"), "/ic", "AppUser");
             Assert.Equal(new[] { "icon2:com.two:/ic/com.two.png", "icon10:com.ten:/ic/com.ten.png" }, list.Select(i => i.Name + ":" + i.Tag + ":" + i.Path));
