@@ -16,8 +16,8 @@ namespace BrisaTec.Library {
             if( !Directory.Exists( strFolder ) ) {
                 Directory.CreateDirectory( strFolder );
             }
-            Stream inStream = objActivity.Assets.Open( assetsName );
-            FileStream outStream = new FileStream( targetFile, FileMode.Create );
+            using Stream inStream = objActivity.Assets.Open( assetsName );
+            using FileStream outStream = new FileStream( targetFile, FileMode.Create );
             byte[] bytes = new byte[ 1024 ];
             int iLength = 0;
             while( ( iLength = inStream.Read( bytes, 0, bytes.Length ) ) > 0 ) {
@@ -121,11 +121,10 @@ namespace BrisaTec.Library {
             try {
                 string[] nameArr = Directory.GetFiles( sourceFolder, "*.*", SearchOption.AllDirectories );
 
-                FileStream outFileStream = new FileStream( targetFile, System.IO.FileMode.OpenOrCreate );
-                Java.Util.Zip.ZipOutputStream outZipStream = new Java.Util.Zip.ZipOutputStream( outFileStream );
-                Java.IO.FileInputStream fileIn = null;
+                using FileStream outFileStream = new FileStream( targetFile, System.IO.FileMode.OpenOrCreate );
+                using Java.Util.Zip.ZipOutputStream outZipStream = new Java.Util.Zip.ZipOutputStream( outFileStream );
                 foreach( string item in nameArr ) {
-                    fileIn = new Java.IO.FileInputStream( item );
+                    using Java.IO.FileInputStream fileIn = new Java.IO.FileInputStream( item );
 
                     Java.Util.Zip.ZipEntry entry = new Java.Util.Zip.ZipEntry( item.Substring( sourceFolder.Length + 1 ) );
                     outZipStream.PutNextEntry( entry );
@@ -175,7 +174,7 @@ namespace BrisaTec.Library {
                 string basePath = Path.GetFullPath( targetFolder );
                 if( !basePath.EndsWith( Path.DirectorySeparatorChar.ToString() ) )
                     basePath = basePath + Path.DirectorySeparatorChar;
-                ZipInputStream input = new ZipInputStream( File.OpenRead( sourceFile ) );
+                using ZipInputStream input = new ZipInputStream( File.OpenRead( sourceFile ) );
                 ZipEntry theEntry;
                 while( ( theEntry = input.GetNextEntry() ) != null ) {
                     string entryPath = Path.GetFullPath( targetFolder + "/" + theEntry.Name );
@@ -187,7 +186,7 @@ namespace BrisaTec.Library {
                         Directory.CreateDirectory( targetFolder + "/" + directoryName );
                     }
                     if( fileName != String.Empty ) {
-                        FileStream streamWriter = File.Create( entryPath );
+                        using FileStream streamWriter = File.Create( entryPath );
                         int size = 1024;
                         byte[] data = new byte[ 1024 ];
                         while( true ) {

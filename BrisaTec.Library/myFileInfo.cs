@@ -13,7 +13,7 @@ namespace BrisaTec.Library {
 
         public static string getStatusOff( Context context, string xmlPath, string filePath, string dataType, string statusOn ) {
             string path = string.Empty;
-            Stream xmlStream = context.Assets.Open( xmlPath );
+            using Stream xmlStream = context.Assets.Open( xmlPath );
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.Load( xmlStream );
@@ -30,7 +30,7 @@ namespace BrisaTec.Library {
         public static List<myFileInfo> getInfo( Context context, string xmlPath, string filePath, string dataType, string status ) {
             List<myFileInfo> listData = new List<myFileInfo>();
 
-            Stream xmlStream = context.Assets.Open( xmlPath );
+            using Stream xmlStream = context.Assets.Open( xmlPath );
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.Load( xmlStream );
@@ -59,7 +59,7 @@ namespace BrisaTec.Library {
         public static List<myFileInfo> getInfo( Context context, string xmlPath, string filePath, string fileType ) {
             List<myFileInfo> listData = new List<myFileInfo>();
 
-            Stream xmlStream = context.Assets.Open( xmlPath );
+            using Stream xmlStream = context.Assets.Open( xmlPath );
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.Load( xmlStream );

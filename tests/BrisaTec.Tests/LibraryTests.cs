@@ -20,6 +20,17 @@ namespace BrisaTec.Tests
             Assert.False(File.Exists(package + ".zip"));
         }
 
+        [Fact]
+        public void DeCompressOfACutPackageLeavesNoFileOpen()
+        {
+            using var phone = new Phone();
+            var random = new System.Random(1);
+            string package = phone.Package("work/cut.mtz", ("icons/a.txt", new string(Enumerable.Range(0, 3000).Select(_ => (char)random.Next('a', 'z')).ToArray())));
+            File.WriteAllBytes(package, File.ReadAllBytes(package)[..200]);
+            Assert.NotEqual("OK", FileHelper.DeCompress(package, phone.File("work/out")));
+            Assert.DoesNotContain(Directory.GetFiles("/proc/self/fd"), fd => new FileInfo(fd).LinkTarget?.StartsWith(phone.Sdcard) == true);
+        }
+
         [Theory]
         [InlineData("Java")]
         [InlineData("DotNet")]
