@@ -233,7 +233,8 @@ namespace BrisaTec.MyActivity
                     string targetFile = hwtPath + "/com.android.systemui.zip";
                     System.IO.File.Move(sourcePath, targetFile);
                     
-                    if (FileHelper.DeCompress(targetFile, targetPath) == "OK")
+                    result = FileHelper.DeCompress(targetFile, targetPath);
+                    if (result == "OK")
                     {
                         System.IO.File.Delete(targetFile);
                     }

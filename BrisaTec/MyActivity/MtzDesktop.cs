@@ -233,7 +233,8 @@ namespace BrisaTec.MyActivity
                         string file = mtzPath + "/icons.zip";
                         File.Move(srcFile, file);
 
-                        if (FileHelper.DeCompress(file, desFile) == "OK")
+                        result = FileHelper.DeCompress(file, desFile);
+                        if (result == "OK")
                         {
                             File.Delete(file);
                         }

@@ -64,7 +64,10 @@ namespace BrisaTec.Tests
                 "item gridGallery 微信", "tap btnGalleryOk", "back", "back");
             foreach (var screen in new[] { "btnMainHwtDesktop", "btnMainHwtSystemUI" })
                 output += phone.Run("back", "tap " + screen) + phone.Run(Import(phone, hwt)) + phone.Run("type edtTitle 空", "type edtAuthor 我", "tap btnThemeCreate");
-            Assert.Equal(4, output.Split("toast: 错误：").Length - 1);
+            string inner = phone.Package("inner.hwt", ("description.xml", "<theme/>"), ("icons", "x"), ("com.android.systemui", "x"));
+            foreach (var screen in new[] { "btnMainHwtDesktop", "btnMainHwtSystemUI" })
+                output += phone.Run("back", "tap " + screen) + phone.Run(Import(phone, inner));
+            Assert.Equal(6, output.Split("toast: 错误：").Length - 1);
             Assert.DoesNotContain("完毕", output);
             Assert.DoesNotContain("成功", output);
         }

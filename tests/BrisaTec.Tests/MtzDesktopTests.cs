@@ -99,6 +99,10 @@ namespace BrisaTec.Tests
             Assert.Equal(2, output.Split("toast: 错误：").Length - 1);
             Assert.DoesNotContain("完毕", output);
             Assert.DoesNotContain("成功", output);
+            phone.Package("inner.mtz", ("description.xml", "<theme/>"), ("icons", "x"));
+            output = phone.Run(new[] { "back", "tap btnMainMtzDesktop", "tap btnThemeInput" }.Concat(Walk(phone.File("inner.mtz"))).ToArray());
+            Assert.Contains("toast: 错误：", output);
+            Assert.DoesNotContain("完毕", output);
         }
     }
 }
