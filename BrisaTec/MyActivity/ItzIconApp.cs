@@ -55,6 +55,7 @@ namespace BrisaTec.MyActivity
 
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
+            if (imageView == null) return; //界面重建后没有点选的图标
             switch (resultCode)
             {
                 case Result.Ok:

@@ -56,6 +56,7 @@ namespace BrisaTec.MyActivity
 
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
+            if (imageView == null) return; //界面重建后没有点选的图标
             bool resultSucceed = false;
             switch (resultCode)
             {

@@ -54,6 +54,7 @@ namespace BrisaTec.MyActivity
 
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
+            if (imageView == null) return; //界面重建后没有点选的图标
             bool gotResult = false;
             switch (resultCode)
             {

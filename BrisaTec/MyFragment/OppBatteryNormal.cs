@@ -88,6 +88,7 @@ namespace BrisaTec.MyFragment
 		/// <param name="data">Data.</param>
 		public override void OnActivityResult(int requestCode, [GeneratedEnum] Android.App.Result resultCode, Intent data)
 		{
+			if (imageView == null) return; //界面重建后没有点选的图标
 			switch (resultCode)
 			{
 			case Result.Ok:

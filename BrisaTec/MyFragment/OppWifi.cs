@@ -67,6 +67,7 @@ namespace BrisaTec.MyFragment
 
 		public override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
 		{
+			if (imageView == null) return; //界面重建后没有点选的图标
 			switch (resultCode)
 			{
 				case Result.Ok:
